@@ -1,0 +1,13 @@
+public class Clasher: Melee
+{
+    public Clasher()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.CLASHER;
+        base.Init();
+    }
+}

@@ -1,0 +1,18 @@
+public class Direwolver: Melee
+{
+    public Direwolver()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Direwolver;
+
+
+        base.Init();
+
+    }
+
+
+}

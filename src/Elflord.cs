@@ -1,0 +1,17 @@
+public class Elflord: Melee
+{
+    public Elflord()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Elflord;
+       SetScale (1.3f);
+        base.Init();
+
+    }
+
+
+}

@@ -1,0 +1,13 @@
+public class Enforcer: Melee
+{
+    public Enforcer()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Enforcer;
+        base.Init();
+    }
+}

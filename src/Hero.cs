@@ -1,0 +1,18 @@
+public class Hero: Melee
+{
+    public Hero()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Sergeant;
+
+
+        base.Init();
+
+    }
+
+
+}

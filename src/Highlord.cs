@@ -1,0 +1,18 @@
+public class Highlord: Melee
+{
+    public Highlord()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Highlord;
+
+
+        base.Init();
+
+    }
+
+
+}

@@ -1,0 +1,22 @@
+public class Rouser: Melee
+{
+    public Rouser()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Rouser;
+
+
+
+        base.Init();
+
+        SetScale (1.3f);
+
+
+    }
+
+
+}

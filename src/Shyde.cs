@@ -1,0 +1,32 @@
+public class Shyde: Mage
+{
+    public Shyde()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Shyde;
+
+        unitType = UnitType.Healer;
+        base.Init();
+        SetScale (1.3f);
+    }
+
+    protected override BulletInfo GetBulletInfo()
+    {
+        BulletInfo bi = new BulletInfo();
+
+        bi.gpt = GamePrefabType.CFX3_LightBall_A;
+        bi.canRotate = false;
+        bi.speed = 3.5f;
+        bi.bt = BulletType.FlyToGoal;
+        bi.initPos = GetCurPos();
+        bi.maxFlyDistance = 5;
+        bi.finishEffect = SkillManager.GetSkill(SkillType.HolyFlash);
+
+        return bi;
+    }    
+
+}

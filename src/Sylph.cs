@@ -1,0 +1,32 @@
+public class Sylph: Mage
+{
+    public Sylph()
+    {
+
+    }
+
+    public override void Init()
+    {
+        unitID = UnitID.Sylph;
+
+        unitType = UnitType.Healer;
+        SetScale (1.3f);
+        base.Init();
+
+    }
+
+    protected override BulletInfo GetBulletInfo()
+    {
+        BulletInfo bi = new BulletInfo();
+
+        bi.gpt = GamePrefabType.CFX3_LightBall_A;
+        bi.canRotate = false;
+        bi.speed = 3.5f;
+        bi.bt = BulletType.FlyToGoal;
+        bi.initPos = GetCurPos();
+        bi.maxFlyDistance = 5;
+        bi.finishEffect = SkillManager.GetSkill(SkillType.HolyFlash);
+
+        return bi;
+    }
+}
