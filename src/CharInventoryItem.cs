@@ -51,7 +51,7 @@ public class CharInventoryItem : MonoBehaviour
     {
         itemInfo = item;
 
-        if (itemInfo.itemID == ItemID.NONE)
+        if (itemInfo.itemID == ItemID.None)
         {
             itemSprite.gameObject.SetActive(false);
             itemLevel.gameObject.SetActive(false);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using va;
 
 public class PopupCharacter : SingletonMono<PopupCharacter> {
 	private GameObject				popupCharacter;

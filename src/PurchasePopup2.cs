@@ -68,7 +68,7 @@ public class PurchasePopup2 : MonoBehaviour
             OnClickClose();
             if (caller is GameOverPopup)
             {
-                GetGameOverPopup().SetFocus();
+                GetGameOverPopup().SetFocus(false);
             }
 
             UIManager.Instance.ShowPopup(PopupType.Purchase3, null);

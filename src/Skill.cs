@@ -39,7 +39,7 @@ public class Skill {
         if (SingletonMono<GameManager>.Instance.isPvPMode) {
             Singleton<DataManager>.Instance.UseSkill(unit, skill, isAlly);
         }
-        else if (unit.unitTeam == UnitTeamType.Blue) {
+        else if (unit.unitTeam == UnitTeam.Ally) {
             Singleton<DataManager>.Instance.UseSkill(unit, skill);
         }
         else {

@@ -698,7 +698,7 @@ public class UIManager : SingletonMono<UIManager>
         }
 
         UnitClass unitType = SingletonMono<UnitManager>.Instance.GetUnitType(unitID, UnitTeam.Ally);
-        if (unitType == UnitClass.Meele || unitType == UnitClass.Range)
+        if (unitType == UnitClass.Melee || unitType == UnitClass.Range)
         {
             statUpgradeButtons[(int)StatUpgrade.Power].upgradeType = StatType.Attack;
         }
@@ -710,7 +710,7 @@ public class UIManager : SingletonMono<UIManager>
         statUpgradeButtons[(int)StatUpgrade.Power].UpdateLabel(true);
         statUpgradeButtons[(int)StatUpgrade.Power].UpdateIcon();
 
-        if (unitType == UnitClass.Meele)
+        if (unitType == UnitClass.Melee)
         {
             statUpgradeButtons[(int)StatUpgrade.Special].upgradeType = StatType.Defence;
         }

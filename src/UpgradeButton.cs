@@ -76,7 +76,7 @@ public class UpgradeButton : MonoBehaviour {
 
 		switch(upgradeType) {
 		case StatType.Attack:
-			if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == ClassType.Warrior)
+			if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == UnitClass.Melee)
 				return "Heavy Sword1_4";
 			else
 				return "Windshot";

@@ -1,0 +1,6 @@
+public enum AssetType
+{
+    Gold,
+    Jewel,
+    Heart
+}

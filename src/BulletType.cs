@@ -1,0 +1,6 @@
+public enum BulletType
+{
+    Direct,
+    FlyToGoal,
+    FlyToDirection
+}

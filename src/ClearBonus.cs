@@ -1,0 +1,6 @@
+// Index of UIManager.clearBonusTitle.
+public enum ClearBonus
+{
+    Jewel,
+    Gold
+}

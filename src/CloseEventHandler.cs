@@ -1,0 +1,2 @@
+// Raised when a popup closes.
+public delegate void CloseEventHandler();

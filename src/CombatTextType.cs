@@ -1,0 +1,6 @@
+public enum CombatTextType
+{
+    Damage,
+    Heal,
+    Evade
+}

@@ -1,0 +1,23 @@
+public enum ConfirmPopupType
+{
+    QuitGame,
+    AllocateUnit,
+    UnallocateUnit,
+    NotEnoughRuby,
+    NotEnoughUnitCount1,
+    NotEnoughUnitCount2,
+    NotEnoughBattlePower,
+    NotEnoughBattleDelay,
+    NotFoundOpponent,
+    CantAllSlotEmpty,
+    DailyQuest,
+    MagicExtract,
+    MagicExtractComplete,
+    ItemDelete,
+    ItemOpen,
+    ItemUpgrade,
+    InventoryIsFull,
+    Purchased,
+    PurchasedBuff,
+    Gift
+}

@@ -1,0 +1,8 @@
+public enum DictStringType
+{
+    PvPInfo,
+    Restart,
+    BuyNotEnoughGold,
+    BuyNotEnoughHeart,
+    PvPDelay
+}

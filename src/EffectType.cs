@@ -1,0 +1,5 @@
+// Prefab name under Effect/ (EffectManager.CreateEffect).
+public enum EffectType
+{
+    Revive
+}

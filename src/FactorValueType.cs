@@ -1,0 +1,10 @@
+public enum FactorValueType
+{
+    Attack,
+    Defence,
+    HP,
+    Critical,
+    DamageReduce,
+    Unbeatable,
+    Abnormal
+}

@@ -1,0 +1,5 @@
+public enum GameTooltipType
+{
+    Skill,
+    Restart
+}

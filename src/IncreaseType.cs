@@ -1,0 +1,5 @@
+public enum IncreaseType
+{
+    Add,
+    Factor
+}

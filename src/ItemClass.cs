@@ -1,0 +1,5 @@
+public enum ItemClass
+{
+    None,
+    Light
+}

@@ -1,0 +1,7 @@
+public enum ItemQuality
+{
+    Normal,
+    Rare,
+    Epic,
+    Legend
+}

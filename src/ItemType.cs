@@ -1,0 +1,7 @@
+public enum ItemType
+{
+    Equipment,
+    Weapon,
+    Consumeable,
+    Material
+}

@@ -1,0 +1,8 @@
+public enum PopupType
+{
+    Purchase1,
+    Purchase2,
+    Purchase3,
+    GameOver,
+    Menu
+}

@@ -1,0 +1,2 @@
+// Raised when a skill's cool time is over (SkillDataInfo).
+public delegate void ReadySkillEventHandler();

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+// MonoBehaviour singleton: the live component in the scene, or a new GameObject holding one.
+public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<T>();
+
+                if (instance == null)
+                {
+                    instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                }
+            }
+
+            return instance;
+        }
+    }
+}

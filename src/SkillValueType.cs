@@ -1,0 +1,8 @@
+public enum SkillValueType
+{
+    Add,
+    Dmg,
+    Heal,
+    Buff,
+    Debuff
+}

@@ -1,0 +1,8 @@
+public enum SystemPopupType
+{
+    Upgrade,
+    ShallYouDownload,
+    Change,
+    ServerDown,
+    ConnectError
+}

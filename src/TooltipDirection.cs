@@ -1,0 +1,7 @@
+public enum TooltipDirection
+{
+    Left,
+    Right,
+    Up,
+    Down
+}

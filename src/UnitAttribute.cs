@@ -1,0 +1,5 @@
+public enum UnitAttribute
+{
+    Ally,
+    Enemy
+}

@@ -1,0 +1,7 @@
+public enum UnitClass
+{
+    None,
+    Melee,
+    Range,
+    Mage
+}

@@ -1,0 +1,10 @@
+public enum UnitType
+{
+    Dealer,
+    Tanker,
+    Healer,
+    Buffer,
+    DrakeMeleeDealer,
+    DarkMageDealer,
+    Monster
+}
