@@ -53,7 +53,7 @@ public class StoreItemButton : MonoBehaviour
             PlayerPrefs.SetString(FREE_RESTART_DAY, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             AddAutoRestartBuff();
         }
-        else if (itemIndex >= StoreItemButtonIndex.Restart0)
+        else if (itemIndex <= StoreItemButtonIndex.Restart2)
         {
             SingletonMono<IAPManager>.Instance.Purchase(itemIndex.ToString(), 0, OnPurchasedBuff);
         }

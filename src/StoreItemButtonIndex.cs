@@ -8,11 +8,11 @@ public enum StoreItemButtonIndex
     Jewel4,
     Jewel5,
     Jewel6,
-    Gold0,
-    Gold1,
-    Heart0,
-    Restart0,
+    Restart0 = 7,   // UIManager labels the restart items' bonus by 7..10
     Restart1,
     Restart2,
-    Restart3
+    Restart3,
+    Gold0,
+    Gold1,
+    Heart0
 }

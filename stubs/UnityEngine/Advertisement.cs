@@ -26,11 +26,6 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string appId)
         {
-            Initialize(appId, false);
-        }
-
-        public static void Initialize(string appId, bool testMode)
-        {
             isInitialized = true;
         }
 
@@ -47,11 +42,6 @@ namespace UnityEngine.Advertisements
         public static void Show()
         {
             Show(null, null);
-        }
-
-        public static void Show(string zoneId)
-        {
-            Show(zoneId, null);
         }
 
         // Nothing to show: the result goes straight to the callback.

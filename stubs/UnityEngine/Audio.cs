@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public float length
-        {
-            get { return 0f; }
-        }
     }
 
     public sealed class AudioListener : Behaviour
@@ -18,7 +14,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public float time;
         bool playing;
 
@@ -41,11 +36,6 @@ namespace UnityEngine
         public void Pause()
         {
             playing = false;
-        }
-
-        public void UnPause()
-        {
-            playing = true;
         }
     }
 }

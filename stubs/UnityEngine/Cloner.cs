@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if (Object.IsNull(original))
             {
@@ -30,14 +30,14 @@ namespace UnityEngine
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> sources = new List<Component>();
-            GameObject clone = CopyTree(sourceGo, parent, map, sources);
+            GameObject clone = CopyTree(sourceGo, null, map, sources);
             clone.name = sourceGo.name + "(Clone)";
             if (placed)
             {
                 clone.transform.position = position;
                 clone.transform.rotation = rotation;
             }
-            else if ((object)parent == null)
+            else
             {
                 clone.transform.position = sourceGo.transform.position;
                 clone.transform.rotation = sourceGo.transform.rotation;
@@ -59,7 +59,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name, parent, source.isPlaceholder);
             go.isAsset = false;
             go.layer = source.layer;
-            go.tag = source.tag;
             if (!source.activeSelf)
             {
                 go.SetActive(false);

@@ -13,7 +13,6 @@ namespace UnityEngine
         readonly Transform ownTransform;
 
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -21,14 +20,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, null, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, Transform parent, bool placeholder)

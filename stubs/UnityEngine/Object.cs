@@ -80,11 +80,6 @@ namespace UnityEngine
             Destroy(obj, 0f);
         }
 
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             if (!IsNull(obj))
@@ -100,17 +95,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+            return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
+            return Cloner.Clone(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -121,11 +111,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
         }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -62,8 +62,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
@@ -88,11 +86,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return collider == null ? null : collider.transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return collider == null ? null : collider.gameObject; }
         }
     }
 

@@ -80,7 +80,7 @@ namespace UnityEngine
                 string text = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : pair.Value.ToString();
                 sb.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
             }
-            File.WriteAllText(FileName, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(FileName, sb.ToString(), new UTF8Encoding(false));
         }
 
         public static int GetInt(string key, int defaultValue = 0)

@@ -19,11 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return (object)parentTransform == null ? this : parentTransform.root; }
-        }
-
         public int childCount
         {
             get { return children.Count; }
@@ -37,11 +32,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(children).GetEnumerator();
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -122,18 +112,6 @@ namespace UnityEngine
             set { localRotation = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         // Rotates by Euler angles in local space.
         public void Rotate(Vector3 eulers)
         {
@@ -198,18 +176,6 @@ namespace UnityEngine
             for (Transform t = this; (object)t != null; t = t.parentTransform)
             {
                 if (t.gameObject.isPlaceholder)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; (object)t != null; t = t.parentTransform)
-            {
-                if ((object)t == (object)other)
                 {
                     return true;
                 }
