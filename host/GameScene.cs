@@ -58,7 +58,7 @@ public static class GameScene
 
         AddComponents(ui.characterButtons, ui.transform, "characterButton", Global.MAX_CHARACTER_SLOT);
 
-        // texts that the scene and the prefabs hold and the scripts read back
+        // what the scene and the prefabs hold and the scripts read back: texts, the kill gold's coins
         ui.goldText.text = "0";
         ui.jewelText.text = "0";
         foreach (CharacterButton button in ui.characterButtons)
@@ -66,6 +66,13 @@ public static class GameScene
             button.needJewelForRevive.text = "1";
         }
         ((GameObject)Resources.Load("UI/UnitItem")).GetComponent<UnitItem>().amount.text = "100";
+        GameObject getGold = (GameObject)Resources.Load("Effect/GetGold");
+        getGold.GetComponent<GetGold>().animationCurve = new AnimationCurve[6];
+        for (int i = 0; i < 6; i++)
+        {
+            getGold.GetComponent<GetGold>().animationCurve[i] = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            getGold.transform.Find("Coin" + i);
+        }
 
         AddComponents(ui.statUpgradeButtons, ui.transform, "statUpgradeButton", (int)StatUpgrade.Regen + 1);
         AddComponents(ui.pvpItems, ui.pvpInfo.transform, "pvpItem", Enum.GetValues(typeof(PvPType)).Length);

@@ -615,14 +615,7 @@ public class Unit : MonoBehaviour
 
         GameObject getGold = Util.CreateGameObject(GamePrefabType.Effect, "GetGold");
         getGold.transform.position = GetCurPos();
-        if (getGold.transform.childCount > 0)
-        {
-            getGold.GetComponent<GetGold>().StartAni();
-        }
-        else
-        {
-            Destroy(getGold);
-        }
+        getGold.GetComponent<GetGold>().StartAni();
 
         SingletonMono<DailyQuest>.Instance.IncreaseKillCount();
 
