@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// The one tap the start does as a player: the daily reward (reward popup, roulette spin, take the
+// The first tap the start does as a player: the daily reward (reward popup, roulette spin, take the
 // jewels), which otherwise keeps the battle paused until somebody taps.
 public class DailyRewardTaker : MonoBehaviour
 {

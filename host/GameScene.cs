@@ -34,8 +34,9 @@ public static class GameScene
         Find(uiRoot.transform, "PopupCharacter").AddComponent<PopupCharacter>();
         Find(uiRoot.transform, "PopupUpgrade").AddComponent<PopupUpgrade>();
         uiRoot.AddComponent<Inventory>();
-        uiRoot.AddComponent<ItemTooltip>();
-        uiRoot.AddComponent<GameTooltip>();
+        // the two tooltips are widgets of their own, hidden at start
+        Find(uiRoot.transform, "ItemTooltip").AddComponent<ItemTooltip>().tooltip.SetActive(false);
+        Find(uiRoot.transform, "GameTooltip").AddComponent<GameTooltip>().tooltip.SetActive(false);
         UIManager ui = uiRoot.AddComponent<UIManager>();
         ui.gameOverPopup = Popup<GameOverPopup>("PopupGameOver");
         ui.confirmPopup = Popup<ConfirmPopup>("PopupConfirm");
@@ -54,11 +55,12 @@ public static class GameScene
         for (int i = 0; i < menuCount; i++)
         {
             ui.mainMenuButtons[i].AddComponent<MainMenuButton>();
+            ui.mainMenus[i].SetActive(i == (int)GameMenu.Stat);  // the scene starts on the Stat menu
         }
 
         AddComponents(ui.characterButtons, ui.transform, "characterButton", Global.MAX_CHARACTER_SLOT);
 
-        // what the scene and the prefabs hold and the scripts read back: texts, the kill gold's coins
+        // what the scene and the prefabs hold and the scripts read back: texts, the units' animator, the kill gold's coins
         ui.goldText.text = "0";
         ui.jewelText.text = "0";
         foreach (CharacterButton button in ui.characterButtons)
@@ -66,12 +68,20 @@ public static class GameScene
             button.needJewelForRevive.text = "1";
         }
         ((GameObject)Resources.Load("UI/UnitItem")).GetComponent<UnitItem>().amount.text = "100";
+        ((GameObject)Resources.Load("Unit")).transform.Find("Sprite").GetComponent<tk2dSpriteAnimator>();
         GameObject getGold = (GameObject)Resources.Load("Effect/GetGold");
         getGold.GetComponent<GetGold>().animationCurve = new AnimationCurve[6];
         for (int i = 0; i < 6; i++)
         {
             getGold.GetComponent<GetGold>().animationCurve[i] = AnimationCurve.Linear(0f, 0f, 1f, 1f);
             getGold.transform.Find("Coin" + i);
+        }
+
+        // a hero page of the character popup holds one equipment place per EquipmentType, in the enum's order
+        Transform equipment = ((GameObject)Resources.Load("UI/InventoryCharacter")).GetComponent<InventoryCharacter>().slotContainer.transform;
+        for (int i = 1; i < Enum.GetValues(typeof(EquipmentType)).Length; i++)
+        {
+            equipment.Find("CharInventory" + (EquipmentType)i).GetComponent<CharInventoryItem>();
         }
 
         AddComponents(ui.statUpgradeButtons, ui.transform, "statUpgradeButton", (int)StatUpgrade.Regen + 1);
@@ -101,7 +111,8 @@ public static class GameScene
         List<UnitSlotItem> slotItems = new List<UnitSlotItem>();
         AddComponents(slotItems, unitPopup.transform, "slotItem", Global.MAX_CHARACTER_SLOT);
         unitPopup.slotItems = slotItems.ToArray();
-        ui.menuPopup.GetComponent<MenuPopup>().label = Labels(ui.menuPopup.transform, "label", 10);
+        ui.menuPopup.GetComponent<MenuPopup>().label = Labels(ui.menuPopup.transform, "label", 12);
+        ui.menuPopup.GetComponent<MenuPopup>().site.SetActive(false);  // shown in Korean only
 
         // the popups' singletons are found while their popups are still open, then every popup closes
         SingletonMono<UnitPopup>.Instance.enabled = true;
@@ -138,7 +149,7 @@ public static class GameScene
         return string.Format("[{0,5:0}s] stage {1} gold {2} jewel {3} heart {4} allies {5} enemies {6}{7}",
             Time.time, SingletonMono<GameManager>.Instance.stage, data.GetAsset(AssetType.Gold), data.GetAsset(AssetType.Jewel),
             data.GetAsset(AssetType.Heart), AliveCount(units.allyUnits), AliveCount(units.enemyUnits),
-            SingletonMono<GameManager>.Instance.isPvPMode ? " (PvP)" : "");
+            SingletonMono<GameManager>.Instance.isPvPMode ? " (PvP)" : SingletonMono<GameManager>.Instance.isGameOver ? " (game over)" : "");
     }
 
     static int AliveCount(List<Unit> list)

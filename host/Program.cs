@@ -10,8 +10,10 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 120f;
 
         GameScene.Build();
-        new GameObject("Player").AddComponent<DailyRewardTaker>();
+        GameObject player = new GameObject("Player");
+        player.AddComponent<DailyRewardTaker>();
+        player.AddComponent<GameOverRestarter>();
         GameScene.Run(seconds, Console.WriteLine);
-        PlayerPrefs.Save();
+        EngineLoop.Quit();
     }
 }

@@ -171,6 +171,12 @@ public class GameManager : SingletonMono<GameManager>
         Application.Quit();
     }
 
+    // Leaving the game keeps what was gained since the last save.
+    void OnApplicationQuit()
+    {
+        Singleton<DataManager>.Instance.SaveToPrefab();
+    }
+
     public void SearchingOpponent()
     {
         searchingOpponent = true;

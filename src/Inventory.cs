@@ -440,6 +440,7 @@ public class Inventory : SingletonMono<Inventory> {
 	}
 
 	void OnConfirmExtractEvent(bool confirm) {
+		ConfirmPopup.confirmPopupEvent -= OnConfirmExtractEvent;
 		if (confirm) {
 			SetButtonsDisable();
 			ConfirmPopup.confirmPopupEvent -= OnConfirmExtractEvent;
@@ -476,6 +477,7 @@ public class Inventory : SingletonMono<Inventory> {
 	}
 
 	void OnConfirmDeleteEvent(bool confirm) {
+		ConfirmPopup.confirmPopupEvent -= OnConfirmDeleteEvent;
 		if (confirm) {
 			selectedSlot.SetEmpty(true);
 			SetUnselectSlots();
@@ -492,6 +494,7 @@ public class Inventory : SingletonMono<Inventory> {
 	}
 
 	void OnConfirmOpenEvent(bool confirm) {
+		ConfirmPopup.confirmPopupEvent -= OnConfirmOpenEvent;
 		Singleton<DataManager>.Instance.IncreaseAsset(gainAsset, gainAmount, AssetGainReason.ChestOpen);
 		selectedSlot.SetEmpty(true);
 		SetUnselectSlots();

@@ -259,9 +259,11 @@ public class Unit : MonoBehaviour
         OnStartAttack();
     }
 
+    // A skill cast plays the attack clip of the skill's motion (Skill.attackMotion: SE, SE1, SE2).
     protected virtual void OnStartAttack()
     {
-        PlayAni("attack", true);
+        Skill skill = GetUseableSkill();
+        PlayAni(skill == null ? "attack" : "attack" + skill.attackMotion, true);
     }
 
     void DoProcessAttack()
@@ -324,13 +326,13 @@ public class Unit : MonoBehaviour
 
     void OnAnimationCompleted(tk2dSpriteAnimator ani, tk2dSpriteAnimationClip clip)
     {
-        if (isAttacking && curAni == "attack")
+        if (isAttacking && curAni.StartsWith("attack"))
         {
             FinishAttack();
         }
     }
 
-    // The unit's clips are named <UnitID>_idle, _walk, _attack, _hit, _die.
+    // The unit's clips are named <UnitID>_idle, _walk, _attack (_attackSE1... for a skill), _hit, _die.
     void PlayAni(string ani, bool restart = false)
     {
         if (animator == null || (ani == curAni && !restart))
@@ -611,7 +613,6 @@ public class Unit : MonoBehaviour
         // a stage enemy pays gold, counts for the daily quest and sometimes drops an item
         int gold = 10 + SingletonMono<GameManager>.Instance.stage * 5;
         Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Gold, gold, AssetGainReason.KillEnemy);
-        Singleton<DataManager>.Instance.UpdateAssetView();
 
         GameObject getGold = Util.CreateGameObject(GamePrefabType.Effect, "GetGold");
         getGold.transform.position = GetCurPos();

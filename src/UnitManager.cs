@@ -103,6 +103,8 @@ public class UnitManager : SingletonMono<UnitManager>
         if (ieRespawn != null)
         {
             StopCoroutine(ieRespawn);
+            ieRespawn = null;
+            stageCleared = false;
         }
     }
 

@@ -73,7 +73,7 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public int fontSize = 16;
-    string mText = string.Empty;
+    [SerializeField] string mText = string.Empty;  // serialized as in NGUI: a prefab's text comes with its clones
     UIFont mFont;
 
     public string text

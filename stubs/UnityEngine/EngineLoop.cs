@@ -43,6 +43,20 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        // The player leaves: OnApplicationQuit to every active script, then PlayerPrefs are written, as Unity does.
+        public static void Quit()
+        {
+            foreach (Component c in liveComponents.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if ((object)mb != null && !mb.destroyed && mb.isActiveAndEnabled)
+                {
+                    Messages.Send(mb, "OnApplicationQuit");
+                }
+            }
+            PlayerPrefs.Save();
+        }
+
         // Clears the whole scene and the engine state (not PlayerPrefs).
         public static void Reset()
         {
