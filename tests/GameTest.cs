@@ -10,6 +10,7 @@ public abstract class GameTest
     protected GameTest()
     {
         PlayerPrefs.DeleteAll();
+        DataManager.language = SystemLanguage.English;  // the tests read the English texts, whatever LANG is
         GameScene.Build();
         Step();
     }

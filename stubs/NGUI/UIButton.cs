@@ -145,22 +145,4 @@ public class EventDelegate
 public class UICamera : MonoBehaviour
 {
     public LayerMask eventReceiverMask = -1;
-
-    // Sends an NGUI event such as "OnClick" to every enabled script of an active object, as a touch does.
-    public static void Notify(GameObject go, string funcName, object obj)
-    {
-        if (go == null || !go.activeInHierarchy)
-        {
-            return;
-        }
-        foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-        {
-            MethodInfo method = mb != null && mb.enabled ? EventDelegate.FindMethod(mb.GetType(), funcName) : null;
-            int count = method != null ? method.GetParameters().Length : -1;
-            if (count == 0 || count == 1)
-            {
-                EventDelegate.Invoke(method, mb, count == 0 ? null : new object[] { obj });
-            }
-        }
-    }
 }

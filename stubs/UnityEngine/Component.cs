@@ -126,11 +126,6 @@ namespace UnityEngine
             Coroutines.Stop(this, null, null, methodName);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Invokes.Add(this, methodName, time);

@@ -80,14 +80,6 @@ namespace UnityEngine
             Destroy(obj, 0f);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                EngineLoop.DestroyNow(obj);
-            }
-        }
-
         // One scene only and no scene loading here, so there is nothing to keep the object from.
         public static void DontDestroyOnLoad(Object target)
         {

@@ -105,11 +105,6 @@ namespace UnityEngine
 
         public float orthographicSize = 1f;
 
-        public static Camera main
-        {
-            get { return FindObjectOfType<Camera>(); }
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float unitsPerPixel = 2f * orthographicSize / ScreenHeight;

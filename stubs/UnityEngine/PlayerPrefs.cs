@@ -41,10 +41,6 @@ namespace UnityEngine
             {
                 return int.Parse(text, CultureInfo.InvariantCulture);
             }
-            if (kind == "f")
-            {
-                return float.Parse(text, CultureInfo.InvariantCulture);
-            }
             return text;
         }
 
@@ -76,9 +72,8 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> pair in Values)
             {
-                string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string text = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : pair.Value.ToString();
-                sb.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
+                string kind = pair.Value is int ? "i" : "s";
+                sb.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value.ToString())).Append('\n');
             }
             File.WriteAllText(FileName, sb.ToString(), new UTF8Encoding(false));
         }
@@ -87,12 +82,6 @@ namespace UnityEngine
         {
             object v;
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -106,24 +95,9 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value ?? "";
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
         }
 
         public static void DeleteAll()

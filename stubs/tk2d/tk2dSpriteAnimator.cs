@@ -42,11 +42,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     bool playing;
     bool paused;
 
-    public tk2dSpriteAnimationClip CurrentClip
-    {
-        get { return currentClip; }
-    }
-
     // Clips named like idle/move/walk/run loop; the others play once. An "attack" clip's middle frame carries the "attack" event.
     public tk2dSpriteAnimationClip GetClipByName(string name)
     {
@@ -93,11 +88,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
         playing = true;
         paused = false;
         playCount++;
-    }
-
-    public bool IsPlaying(string name)
-    {
-        return playing && currentClip != null && currentClip.name == name;
     }
 
     public void Stop()
