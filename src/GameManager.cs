@@ -164,10 +164,9 @@ public class GameManager : SingletonMono<GameManager>
         SingletonMono<UIManager>.Instance.ShowConfirmPopup(ConfirmPopupType.QuitGame);
     }
 
+    // OnApplicationQuit saves on the way out.
     public void GameQuit()
     {
-        Singleton<DataManager>.Instance.SaveToPrefab();
-
         Application.Quit();
     }
 

@@ -107,6 +107,7 @@ public class MenuTests : GameTest
         float time = Time.time;
         Step(5f);
         Assert.Equal(time, Time.time);
+        EngineLoop.Quit();  // the program ends, as the host does after its loop
         GameScene.Build();
         Step();
         Assert.Equal(7, Game.stage);
