@@ -26,7 +26,7 @@ public class DailyQuest : SingletonMono<DailyQuest>
         if (DataManager.language == SystemLanguage.Japanese)
             titleFrame.transform.localPosition = new Vector3(15.14f, 0, 0);
 
-        if (PlayerPrefs.GetInt ("DailyQuestCurCount") < maxCount)
+        if (PlayerPrefs.GetInt ("DailyQuestCurCount") <= maxCount)
             curCount = PlayerPrefs.GetInt ("DailyQuestCurCount");
     }
 

@@ -40,7 +40,7 @@ public class GameOverPopup : MonoBehaviour
 
     private void Update()
     {
-        if (canAutoRestart == true)
+        if (canAutoRestart == true && enabeCounting == true)
         {
             if (sumTimeForCount < 10)
             {

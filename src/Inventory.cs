@@ -343,7 +343,7 @@ public class Inventory : SingletonMono<Inventory> {
 	}
 
 	void OnClosePopupEvent() {
-
+		PurchasePopup2.closePopupEvent -= OnClosePopupEvent;
 	}
 
 	public int GetJewelAmountForSlotExpand() {
@@ -495,10 +495,12 @@ public class Inventory : SingletonMono<Inventory> {
 
 	void OnConfirmOpenEvent(bool confirm) {
 		ConfirmPopup.confirmPopupEvent -= OnConfirmOpenEvent;
-		Singleton<DataManager>.Instance.IncreaseAsset(gainAsset, gainAmount, AssetGainReason.ChestOpen);
-		selectedSlot.SetEmpty(true);
-		SetUnselectSlots();
-		SetButtonsDisable();
+		if (confirm) {
+			Singleton<DataManager>.Instance.IncreaseAsset(gainAsset, gainAmount, AssetGainReason.ChestOpen);
+			selectedSlot.SetEmpty(true);
+			SetUnselectSlots();
+			SetButtonsDisable();
+		}
 	}
 
 	public void UpdateMenuButton(object caller, ItemInfo itemInfo) {

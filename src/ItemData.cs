@@ -139,7 +139,7 @@ public class ItemData : Singleton<ItemData>
         info.equipmentType = EquipmentType.Leg;
         info.weaponType = WeaponType.None;
         info.itemClass = ItemClass.Light;
-        info.AddStat(new StatAddInfo {statType = StatType.Defence, statFactor = 1f});
+        info.AddStat(new StatAddInfo {statType = StatType.Vitility, statFactor = 1f});
         itemList.Add(info);
         
         info = new ItemInfo();

@@ -218,6 +218,11 @@ public class ItemInfo
 
 			for (int i = 0; i < statAddList.Count; i++)
 			{
+                if (i > 0)
+                {
+                    st += "\n";
+                }
+
                 if (statAddList[i].increaseType == IncreaseType.Factor)
                 {
                     if (increaseLevel)
@@ -426,7 +431,7 @@ public class ItemInfo
         }
         else
         {
-            if (this.count + addCount >= maxUpgradeLevel)
+            if (this.level + addCount >= maxUpgradeLevel)
             {
                 return true;
             }

@@ -20,7 +20,7 @@ public class Locale
 		dict.Add("Download Now", new string[]{ "지금 다운로드", "今すぐダウンロード" });
 		dict.Add("The latest version available.", new string[]{ "새 버전 다운로드가 가능합니다.", "新しいバージョンのダウンロードが可能です."  });
 		dict.Add("Download", new string[]{ "다운로드", "ダウンロード" });
-		dict.Add("You have to download the latest version.", new string[]{ "新しいバージョンをダウンロードする必要があります.", ""  });
+		dict.Add("You have to download the latest version.", new string[]{ "새 버전을 다운로드해야 합니다.", "新しいバージョンをダウンロードする必要があります."  });
 		dict.Add("It is changed into Mini RPG.\r\nWould you like to get the new game now?\r\n(* Keep your game data)", new string[]{ "미니 RPG로 변경됐습니다.\r\n새로운 게임을 지금 받을까요?\r\n(* 게임 데이터 유지)", "ミニRPGに変更されました.\r\n新しいゲームを今得るか？\r\n(* ゲームデータ保持)"  });
 
 		//캐릭터

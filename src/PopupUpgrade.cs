@@ -246,7 +246,7 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
             SingletonMono<Inventory>.Instance.ConsumeItem(this.meterialItem.itemID, needMaterialAmount);
             SingletonMono<Inventory>.Instance.ConsumeItem(this.stoneItem.itemID, stoneAmount);
 
-            int rand = UnityEngine.Random.Range(0, 101);
+            int rand = UnityEngine.Random.Range(1, 101);
 
             if (this.currentPercentage >= rand)
             {

@@ -57,7 +57,7 @@ public class PurchasePopup2 : MonoBehaviour
             {
                 Inventory.Instance.DoExpand();
             }
-            else if (caller == null)
+            else if (caller == null || caller is GameOverPopup)
             {
                 DataManager.Instance.IncreaseAsset(AssetType.Heart, heartAmount, AssetGainReason.ChangeInStore);
             }
@@ -132,7 +132,7 @@ public class PurchasePopup2 : MonoBehaviour
             needAmount = Inventory.Instance.GetJewelAmountForSlotExpand();
             content.text = Locale.Text("Do you want to expand your inventory?");
         }
-        else if(caller == null)
+        else if(caller == null || caller is GameOverPopup)
         {
             heartAmount = 1;
             needAmount = DataManager.GetJewelAmountByAsset(AssetType.Heart, heartAmount);

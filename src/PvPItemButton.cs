@@ -114,12 +114,12 @@ public class PvPItemButton : MonoBehaviour
     }
     void OnOpponentFoundEvent(UserData opponent)
     {
+        WWWManager.opponentFoundEvent -= OnOpponentFoundEvent;
         if(opponent != null)
         {
             Singleton<DataManager>.Instance.userData.SetLastPvPDateNow();
             Singleton<DataManager>.Instance.opponentUserData = opponent;
             SingletonMono<UIManager>.Instance.ShowPvPContainer(this);
-            WWWManager.opponentFoundEvent -= OnOpponentFoundEvent;
         }
         else
         {

@@ -39,6 +39,7 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 			DoUnselectedSlotItems(slotItems[emptyIndex]);
 		 	slotItems[emptyIndex].SetSelected(true);
 		}
+		emptyIndex = -1;
 	}
 
 	//================유닛 강제 편성 해제=================//
@@ -101,6 +102,7 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 			SingletonMono<UIManager>.Instance.ShowPopup(PopupType.Purchase2, characterButton);
 
 			// 팝업이 닫힐때 이벤트를 걸어준다
+			PurchasePopup2.closePopupEvent -= OnClosePopupEvent;
 			PurchasePopup2.closePopupEvent += OnClosePopupEvent;
 		}
 	}
@@ -115,6 +117,7 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 				UpdateSlots();
 				slotItems[selectIndex].SetSelected(true);
 				 SingletonMono<UnitPopup>.Instance.needToRestart = true;
+				emptyIndex = -1;
 		}
 		SingletonMono<GameManager>.Instance.SetPausePlayBattle(true);
 	}

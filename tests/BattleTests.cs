@@ -59,6 +59,11 @@ public class BattleTests : GameTest
         Data.userData.AddStoreItem(buff);
         LoseAtStage14();
 
+        // the quit question stops the countdown; cancelled, the countdown goes on
+        GameOverPopup.OnClickGameQuit();
+        Step(12f);
+        Assert.Equal(14, Game.stage);
+        UI.confirmPopup.GetComponent<ConfirmPopup>().OnClickClose();
         Step(5f);
         Assert.Equal(14, Game.stage);
         Assert.True(RunUntil(BackAtStage11, 8f));

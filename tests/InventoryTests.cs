@@ -117,6 +117,8 @@ public class InventoryTests : GameTest
 
         Assert.True(Upgrade(18));
         Assert.Equal(2, robe.GetItem().level);
+        Assert.False(robe.GetItem().IsMaxCount(2));
+        Assert.True(robe.GetItem().IsMaxCount(3));
         Assert.Equal(0, Bag.GetItemCount(ItemID.Essence1));
 
         // a failure spends the materials and keeps the level
@@ -157,6 +159,15 @@ public class InventoryTests : GameTest
     {
         Add(ItemID.Crate1, 2);
         OpenInventory();
+
+        // cancelled: nothing is paid and the crate stays
+        SlotOf(ItemID.Crate1).OnClickItem();
+        Bag.OnClickOpen();
+        int kept = Data.GetAsset(Bag.gainAsset);
+        Confirm.OnClickClose();
+        Step(0.5f);
+        Assert.Equal(kept, Data.GetAsset(Bag.gainAsset));
+        Assert.Equal(2, Bag.GetItemCount(ItemID.Crate1));
 
         for (int i = 0; i < 2; i++)
         {

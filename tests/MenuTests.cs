@@ -160,6 +160,7 @@ public class MenuTests : GameTest
             Game.GameQuitPopup();
             Assert.Equal("정말로 종료할까요?", Confirm.content.text);
             Assert.NotSame(UI.jpnFont, Confirm.content.bitmapFont);
+            Assert.Equal("새 버전을 다운로드해야 합니다.", Locale.Text("You have to download the latest version."));
 
             DataManager.language = SystemLanguage.Japanese;
             Restart();
@@ -167,6 +168,7 @@ public class MenuTests : GameTest
             Assert.Equal("音楽", Menu.label[4].text);
             Assert.Same(UI.jpnFont, UI.menuName[(int)GameMenu.Stat].bitmapFont);
             Assert.Same(UI.jpnFont, Menu.label[4].bitmapFont);
+            Assert.Equal("新しいバージョンをダウンロードする必要があります.", Locale.Text("You have to download the latest version."));
         }
         finally
         {
@@ -269,5 +271,12 @@ public class MenuTests : GameTest
         Assert.Equal("Long Sword(1 lv)", tooltip.title.text);
         Step(1f);
         Assert.False(tooltip.tooltip.activeSelf);
+
+        // an item of two stats lists them on two lines
+        ItemInfo item = new ItemInfo();
+        item.itemType = ItemType.Equipment;
+        item.AddStat(new StatAddInfo { statType = StatType.Attack, statFactor = 1f });
+        item.AddStat(new StatAddInfo { statType = StatType.Defence, statFactor = 1f });
+        Assert.Equal("Attack: +3.0%\nDefence: +3.0%", item.GetTooltip());
     }
 }

@@ -94,6 +94,33 @@ public class PvPTests : GameTest
     }
 
     [Fact]
+    public void SearchThatFindsNoOpponentCanBeRepeated()
+    {
+        // the search waits for the next stage's enemies; meanwhile the heroes leave their slots and the server finds nobody
+        ContinueWith(4, 6);
+        KnockOut(Units.enemyUnits, Units.allyUnits[0]);
+        UI.OnClickPvPMatching(Pvp5.gameObject);
+        for (int i = 0; i < heroes.Length; i++)
+        {
+            User.slotDataList[i].SetAllocateUnitID(UnitID.NONE);
+        }
+        Assert.True(RunUntil(() => IsOpen("PopupConfirm"), 20f));
+        Assert.Equal(Locale.Text("We couldn't find a suitable opponent."), ConfirmText());
+        Assert.Null(Data.opponentUserData);
+        Assert.True(Pvp5.button.isEnabled);
+
+        // back in their slots, the next search meets one opponent team, once
+        UI.confirmPopup.GetComponent<ConfirmPopup>().OnClickOK();
+        for (int i = 0; i < heroes.Length; i++)
+        {
+            User.slotDataList[i].SetAllocateUnitID(heroes[i]);
+        }
+        UI.OnClickPvPMatching(Pvp5.gameObject);
+        Assert.True(RunUntil(() => Units.enemyUnits.Count == heroes.Length &&
+            Units.enemyUnits.TrueForAll(unit => Data.GetOpponentCharacterData(unit.unitID) != null), 20f));
+    }
+
+    [Fact]
     public void SearchIsRefusedWithTooLittlePowerTooFewHeroesOrTooSoon()
     {
         // one hero: 13 battle power of the 20 needed

@@ -178,6 +178,12 @@ public class StoreTests : GameTest
             quest.IncreaseKillCount();
         }
         Assert.True(quest.IsDone());
+
+        // still done, and paid, when the game starts again before it is claimed
+        GameScene.Build();
+        Step();
+        quest = SingletonMono<DailyQuest>.Instance;
+        Assert.True(quest.IsDone());
         int jewel = Data.GetAsset(AssetType.Jewel);
         quest.OnClickQuest();
 
@@ -247,6 +253,14 @@ public class StoreTests : GameTest
         UI.characterButtons[0].OnButtonClick();
         Assert.True(IsOpen("PopupPurchase2"));
         Assert.Equal(price.ToString(), purchase.amount.text);
+        purchase.OnClickPurchase();
+        Assert.Equal(1, Data.GetAsset(AssetType.Heart));
+        Assert.Equal(0, Data.GetAsset(AssetType.Jewel));
+
+        // the same heart offered from the game-over popup
+        Data.ConsumeAsset(AssetType.Heart, 1);
+        Data.IncreaseAsset(AssetType.Jewel, price, AssetGainReason.ChangeInStore);
+        UI.ShowPopup(PopupType.Purchase2, UI.gameOverPopup.GetComponent<GameOverPopup>());
         purchase.OnClickPurchase();
         Assert.Equal(1, Data.GetAsset(AssetType.Heart));
         Assert.Equal(0, Data.GetAsset(AssetType.Jewel));
