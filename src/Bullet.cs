@@ -61,7 +61,10 @@ public class Bullet : MonoBehaviour
 
         if (bi.initRotate != Vector3.zero)
         {
-            transform.localScale = new Vector3(1f, 1f, 1f);
+            if (bi.initScale == Vector3.zero)
+            {
+                transform.localScale = new Vector3(1f, 1f, 1f);
+            }
             transform.rotation = Quaternion.identity;
             transform.Rotate(bi.initRotate);
         }
@@ -199,8 +202,7 @@ public class Bullet : MonoBehaviour
                     else
                     {
                         gameObject.SetActive(false);
-
-
+                        DestroyObject(gameObject);
                     }
                 }
                 else

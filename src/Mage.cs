@@ -93,6 +93,9 @@ public class Mage : Unit {
                     return;
                 }
             } else {
+                if (GetCurTarget() == null) {
+                    return;
+                }
                 bulletInfo.attacker = this;
                 bulletInfo.target = GetCurTarget();
                 bulletInfo.flyDirection = (GetCurTarget().GetCurPos() - GetCurPos()).normalized;

@@ -60,7 +60,7 @@ public class SkillDataInfo
 	{
 		autoCast = !autoCast;
 
-		PlayerPrefs.SetInt (charData.unitID + detailInfo.title, autoCast ? 0 : 1);
+		PlayerPrefs.SetInt (charData.unitID + skillType.ToString (), autoCast ? 0 : 1);
 	}
 
 	public float GetRemainCoolTime ()
@@ -134,7 +134,7 @@ public class SkillDataInfo
 		if (charData == null)
 			return;
 
-		if (PlayerPrefs.GetInt (charData.unitID + detailInfo.title) == 0) {
+		if (PlayerPrefs.GetInt (charData.unitID + skillType.ToString ()) == 0) {
 			autoCast = true;
 		} else {
 			autoCast = false;

@@ -65,7 +65,10 @@ public class SkillSlotButton : MonoBehaviour {
                 remainCooltime.text = string.Empty;
             }
 
-            autoTitle.text = string.Empty;
+            if (skillData.CanUseSkill() == false || skillData.isReservedCasting)
+            {
+                autoTitle.text = string.Empty;
+            }
             if (skillData.autoCast)
             {
                 autoTitle.text = "Auto";
@@ -92,6 +95,10 @@ public class SkillSlotButton : MonoBehaviour {
     public void SetSkillData(SkillDataInfo data, bool isReserved = false)
     {
         this.isReserved = isReserved;
+        if (skillData != null)
+        {
+            skillData.readySkillEvent -= OnReadySkillEvent;
+        }
         this.skillData = data;
         if (isReserved == true)
         {
@@ -103,10 +110,7 @@ public class SkillSlotButton : MonoBehaviour {
         }
         else
         {
-            if (skillData != null)
-            {
-                skillData.readySkillEvent -= OnReadySkillEvent;
-            }
+            DeviceManager.longTouchEvent -= OnLongTouchEvent;
             DeviceManager.longTouchEvent += OnLongTouchEvent;
             skillData.readySkillEvent += OnReadySkillEvent;
         }

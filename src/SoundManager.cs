@@ -315,7 +315,7 @@ public class SoundManager : MonoBehaviour
     {
         for(int i = 0; i < soundList.Count; i++)
         {
-            instance.AddEffectSound(soundList[i], "Snd/" + soundList[i], 5);
+            instance.AddEffectSound(soundList[i], "Snd/", 5);
             Debug.Log("Loading Sound:" + soundList[i]);
         }
     }
@@ -403,8 +403,8 @@ public class SoundManager : MonoBehaviour
             List<AudioSource> list;
             m_AudioSourceDict.TryGetValue(name, out list);
 
-            m_AudioSourceIndexDict.TryGetValue(name, out index);        // 현재 Index
-            list[index].Stop();
+            m_AudioSourceIndexDict.TryGetValue(name, out index);        // 다음에 재생할 Index
+            list[(index + list.Count - 1) % list.Count].Stop();     // 마지막으로 재생한 source
         }
         else
         {

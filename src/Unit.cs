@@ -330,12 +330,17 @@ public class Unit : MonoBehaviour
         {
             FinishAttack();
         }
+        else if (curAni == "hit")
+        {
+            curAni = string.Empty;
+        }
     }
 
     // The unit's clips are named <UnitID>_idle, _walk, _attack (_attackSE1... for a skill), _hit, _die.
+    // A hit clip plays to its end before idle or walk take over.
     void PlayAni(string ani, bool restart = false)
     {
-        if (animator == null || (ani == curAni && !restart))
+        if (animator == null || (ani == curAni && !restart) || (curAni == "hit" && (ani == "idle" || ani == "walk") && !restart))
         {
             return;
         }

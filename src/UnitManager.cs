@@ -1100,7 +1100,7 @@ public class UnitManager : SingletonMono<UnitManager>
         {
             float distance = Vector2.Distance(bullet.GetCurPos(), enemys[i].GetCurPos());
 
-            if (searchDistance > distance)
+            if (searchDistance > distance && enemys[i].IsAlive())
             {
                 nearEnemys.Add(enemys[i]);
             }

@@ -61,6 +61,11 @@ public class MenuTests : GameTest
         Assert.Equal("Off", Menu.sound.text);
         Restart();
         Assert.True(Data.musicOn && Data.soundOn);
+
+        // the sounds that the inspector lists are preloaded by their names
+        SoundManager.instance.soundList.Add("click");
+        SoundManager.instance.LoadingSound();
+        Assert.Equal("click", SoundManager.instance.getSoundSource("click")[0].clip.name);
     }
 
     [Fact]
@@ -191,6 +196,8 @@ public class MenuTests : GameTest
         Hold(skillButtonOnScreen, 1f);
         Assert.False(skill.autoCast);
         Assert.Equal(string.Empty, button.autoTitle.text);
+        skill.IncreaseLevel();
+        Assert.False(skill.autoCast);
         Hold(skillButtonOnScreen, 0.5f);
         Assert.True(skill.autoCast);
         Assert.Equal("Auto", button.autoTitle.text);
