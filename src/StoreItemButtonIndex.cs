@@ -8,7 +8,7 @@ public enum StoreItemButtonIndex
     Jewel4,
     Jewel5,
     Jewel6,
-    Restart0 = 7,   // UIManager labels the restart items' bonus by 7..10
+    Restart0 = 7,
     Restart1,
     Restart2,
     Restart3,

@@ -161,7 +161,7 @@ public class UIManager : SingletonMono<UIManager>
 
         if (Time.frameCount % 30 == 0 && DataManager.language == SystemLanguage.Japanese)
         {
-            Util.SetFont(UnityEngine.GameObject.Find("UI Root").transform);
+            Util.SetFont(GameObject.Find("UI Root").transform);
         }
     }
 
@@ -181,7 +181,7 @@ public class UIManager : SingletonMono<UIManager>
 
         if (DataManager.language == SystemLanguage.Japanese)
         {
-            Util.SetFont(UnityEngine.GameObject.Find("UI Root").transform);
+            Util.SetFont(GameObject.Find("UI Root").transform);
         }
         SingletonMono<UIManager>.Instance.allyName.text = Singleton<DataManager>.Instance.userData.userName;
         Singleton<DataManager>.Instance.userData.LoadPortrait();
@@ -226,10 +226,10 @@ public class UIManager : SingletonMono<UIManager>
         storeItemBonus[(int)StoreItemButtonIndex.Jewel5].text = Locale.Text("Bonus: +6,000");
         storeItemBonus[(int)StoreItemButtonIndex.Jewel6].text = Locale.Text("Bonus: +10,000");
 
-        storeItemBonus[7].text = Locale.Text("Applied for 2 hours");
-        storeItemBonus[8].text = Locale.Text("Applied for 6 hours");
-        storeItemBonus[9].text = Locale.Text("Applied for 12 hours");
-        storeItemBonus[10].text = Locale.Text("Applied for 20 mins");
+        storeItemBonus[(int)StoreItemButtonIndex.Restart0].text = Locale.Text("Applied for 2 hours");
+        storeItemBonus[(int)StoreItemButtonIndex.Restart1].text = Locale.Text("Applied for 6 hours");
+        storeItemBonus[(int)StoreItemButtonIndex.Restart2].text = Locale.Text("Applied for 12 hours");
+        storeItemBonus[(int)StoreItemButtonIndex.Restart3].text = Locale.Text("Applied for 20 mins");
 
         storeItemPrice[(int)StoreItemButtonIndex.Jewel0].text = Locale.Text("0.99$");
         storeItemPrice[(int)StoreItemButtonIndex.Jewel1].text = Locale.Text("8.42$");
@@ -296,11 +296,11 @@ public class UIManager : SingletonMono<UIManager>
     }
     bool IsAnyPopupOpenNow()
     {
-        GameObject popup = GameObject.Find("UI Root/Popup").gameObject;
+        GameObject popup = GameObject.Find("UI Root/Popup");
 
-        foreach (Transform transform in popup.transform)
+        foreach (Transform childTransform in popup.transform)
         {
-            if (transform.gameObject.activeSelf)
+            if (childTransform.gameObject.activeSelf)
             {
                 return true;
             }
@@ -311,7 +311,7 @@ public class UIManager : SingletonMono<UIManager>
 
     public void SetUpdateSelectCharacterButton()
     {
-        base.Invoke("InitCharacterSlotButton", 1f);
+        Invoke("InitCharacterSlotButton", 1f);
     }
 
     public void UpdateReservedCastingSkill()
@@ -697,8 +697,8 @@ public class UIManager : SingletonMono<UIManager>
             }
         }
 
-        UnitClass unitType = SingletonMono<UnitManager>.Instance.GetUnitType(unitID, UnitTeam.Ally);
-        if (unitType == UnitClass.Melee || unitType == UnitClass.Range)
+        UnitClass unitClass = SingletonMono<UnitManager>.Instance.GetUnitClass(unitID, UnitTeam.Ally);
+        if (unitClass == UnitClass.Melee || unitClass == UnitClass.Range)
         {
             statUpgradeButtons[(int)StatUpgrade.Power].upgradeType = StatType.Attack;
         }
@@ -710,11 +710,11 @@ public class UIManager : SingletonMono<UIManager>
         statUpgradeButtons[(int)StatUpgrade.Power].UpdateLabel(true);
         statUpgradeButtons[(int)StatUpgrade.Power].UpdateIcon();
 
-        if (unitType == UnitClass.Melee)
+        if (unitClass == UnitClass.Melee)
         {
             statUpgradeButtons[(int)StatUpgrade.Special].upgradeType = StatType.Defence;
         }
-        else if (unitType == UnitClass.Range)
+        else if (unitClass == UnitClass.Range)
         {
             statUpgradeButtons[(int)StatUpgrade.Special].upgradeType = StatType.Haste;
         }
@@ -781,7 +781,7 @@ public class UIManager : SingletonMono<UIManager>
             if (mainMenuButtons[i] == sender)
             {
                 mainMenus[i].SetActive(true);
-                if (i == 2)
+                if (i == (int)GameMenu.Inventory)
                 {
                     isInvenOpen = true;
                     inventoryMenu.SetActive(true);
@@ -793,7 +793,7 @@ public class UIManager : SingletonMono<UIManager>
                         SingletonMono<PopupCharacter>.Instance.Open();
                     }
                 }
-                else if (i == 3)
+                else if (i == (int)GameMenu.PvP)
                 {
                     pvpInfo.SetActive(true);
                 }
@@ -880,7 +880,7 @@ public class UIManager : SingletonMono<UIManager>
             SingletonMono<UIManager>.Instance.SetUICameraEventMask(LayerType.Popup);
             GameObject uiRoot = GameObject.Find("UI Root");
             Util.SetLayer(uiRoot.transform, LayerType.UI);
-            Util.SetLayer(go.transform.parent.transform, LayerType.Popup);
+            Util.SetLayer(go.transform.parent, LayerType.Popup);
             popup.SetActive(true);
             go.SetActive(true);
             frame.SetActive(true);
@@ -920,7 +920,7 @@ public class UIManager : SingletonMono<UIManager>
                 SingletonMono<UIManager>.Instance.SetUICameraEventMask(LayerType.Popup);
                 GameObject uiRoot = GameObject.Find("UI Root");
                 Util.SetLayer(uiRoot.transform, LayerType.UI);
-                Util.SetLayer(go.transform.parent.transform, LayerType.Popup);
+                Util.SetLayer(go.transform.parent, LayerType.Popup);
             }
             popup.SetActive(true);
             go.SetActive(true);
@@ -976,9 +976,9 @@ public class UIManager : SingletonMono<UIManager>
 
     public void CloseActivePopup()
     {
-        foreach (Transform transform in popupRoot.transform)
+        foreach (Transform childTransform in popupRoot.transform)
         {
-            GameObject child = transform.gameObject;
+            GameObject child = childTransform.gameObject;
             if (child.activeSelf == false)
             {
                 continue;
@@ -995,9 +995,9 @@ public class UIManager : SingletonMono<UIManager>
 
     public bool IsExistActivePopup()
     {
-        foreach (Transform transform in popupRoot.transform)
+        foreach (Transform childTransform in popupRoot.transform)
         {
-            GameObject child = transform.gameObject;
+            GameObject child = childTransform.gameObject;
             if (child.activeSelf == false)
             {
                 continue;
@@ -1015,9 +1015,9 @@ public class UIManager : SingletonMono<UIManager>
 
     void SetLayerActivePopup()
     {
-        foreach (Transform transform in popupRoot.transform)
+        foreach (Transform childTransform in popupRoot.transform)
         {
-            GameObject child = transform.gameObject;
+            GameObject child = childTransform.gameObject;
             if (child.activeSelf == false)
             {
                 continue;
@@ -1043,9 +1043,9 @@ public class UIManager : SingletonMono<UIManager>
             return;
         }
 
-        foreach (Transform transform in popupRoot.transform)
+        foreach (Transform childTransform in popupRoot.transform)
         {
-            if (transform.gameObject.activeSelf)
+            if (childTransform.gameObject.activeSelf)
             {
                 return;
             }
@@ -1073,7 +1073,7 @@ public class UIManager : SingletonMono<UIManager>
         GameObject go = null;
         if (DataManager.language == SystemLanguage.Japanese)
         {
-            Util.SetFont(UnityEngine.GameObject.Find("UI Root").transform);
+            Util.SetFont(GameObject.Find("UI Root").transform);
         }
 
         if (attack > 0)
@@ -1200,10 +1200,10 @@ public class UIManager : SingletonMono<UIManager>
         tween = TweenScale.Begin(popup2, 0.5f, scaleTo);
         tween.animationCurve = animationOpenCurve;
 
-        tk2dTextMesh count = pvpContainer.transform.Find("Popup2/Count").gameObject.GetComponent<tk2dTextMesh>();
+        tk2dTextMesh countText = pvpContainer.transform.Find("Popup2/Count").gameObject.GetComponent<tk2dTextMesh>();
         for (int i = 0; i < 5 ; ++i)
         {
-            count.text = (5 - i).ToString();
+            countText.text = (5 - i).ToString();
             yield return new WaitForSeconds(1.0f);
             if(i < 4)
             {

@@ -56,7 +56,7 @@ public class Unit : MonoBehaviour
         if (charData == null)
         {
             // SkillManager keeps the melee skills under UnitClass.None
-            UnitClass unitClass = UnitManager.GetUnitType(this);
+            UnitClass unitClass = UnitManager.GetUnitClass(this);
             List<SkillType> types = SkillManager.GetSkillList(unitClass == UnitClass.Melee ? UnitClass.None : unitClass, unitType, true);
             for (int i = 0; i < types.Count; i++)
             {

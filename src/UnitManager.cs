@@ -56,7 +56,7 @@ public class UnitManager : SingletonMono<UnitManager>
 
         for (int i = 0; i < enemys.Count; i++)
         {
-            CreateUnit((UnitID)enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
+            CreateUnit(enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
         }
 
         canCheckStageClear = true;
@@ -830,7 +830,7 @@ public class UnitManager : SingletonMono<UnitManager>
 
         for(int i = 0; i < enemys.Count; i++)
         {
-            CreateUnit((UnitID)enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
+            CreateUnit(enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
         }
 
         yield return new WaitForSeconds(0.5f);
@@ -869,19 +869,19 @@ public class UnitManager : SingletonMono<UnitManager>
         {
             id = (UnitID)Random.Range(start, end);
 
-            bool isUnique = false;
+            bool isDuplicate = false;
 
             for(int i = 0; i < container.Count; i++)
             {
                 if(container[i] == id)
                 {
-                    isUnique = true;
+                    isDuplicate = true;
 
                     break;
                 }
             }
 
-            if(!isUnique)
+            if(!isDuplicate)
             {
                 break;
             }
@@ -947,7 +947,7 @@ public class UnitManager : SingletonMono<UnitManager>
 
         for(int i = 0; i < enemys.Count; i++)
         {
-            Unit unit = CreateUnit((UnitID)enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
+            Unit unit = CreateUnit(enemys[i], UnitAttribute.Enemy, UnitType.Dealer);
 
             unit.SetEnable(false);
 
@@ -1129,9 +1129,7 @@ public class UnitManager : SingletonMono<UnitManager>
     {  
         if(attacker != null)
         {
-			Unit target = GetNearestEnemy(attacker, excludeEnemyList);
-
-      		return target;
+			return GetNearestEnemy(attacker, excludeEnemyList);
 		}
 
 		return null;
@@ -1152,9 +1150,9 @@ public class UnitManager : SingletonMono<UnitManager>
         }
     }
 
-     public List<Unit> GetAllyList(UnitAttribute unit)
+     public List<Unit> GetAllyList(UnitAttribute unitAttribute)
     {
-        UnitAttribute attribute = GetEnemyAttribute(unit);
+        UnitAttribute attribute = GetEnemyAttribute(unitAttribute);
 
         if (attribute == UnitAttribute.Enemy)
         {
@@ -1197,7 +1195,7 @@ public class UnitManager : SingletonMono<UnitManager>
                 continue;
             }
 
-            float hpRatio = ((float)unit.GetCurHP() / (float)unit.maxHp);
+            float hpRatio = (float)unit.GetCurHP() / unit.maxHp;
 
             if(hpRatio < minHPRatio)
             {
@@ -1224,7 +1222,7 @@ public class UnitManager : SingletonMono<UnitManager>
         }
     }
 
-    public UnitClass GetUnitType(UnitID ui, UnitTeam ut)
+    public UnitClass GetUnitClass(UnitID ui, UnitTeam ut)
     {
         List<Unit> us;
 
@@ -1264,7 +1262,7 @@ public class UnitManager : SingletonMono<UnitManager>
         return UnitClass.Melee;
     }
 
-    public static UnitClass GetUnitType(Unit unit)
+    public static UnitClass GetUnitClass(Unit unit)
     {
         if (unit is Melee)
         {
