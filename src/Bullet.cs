@@ -45,7 +45,7 @@ public class Bullet : MonoBehaviour
         }
 
         //处理初始位置
-        if (bi.parentTranform != null)
+        if (bi.parentTransform != null)
         {
             transform.localPosition = bi.initPos;
         }
@@ -291,11 +291,11 @@ public class Bullet : MonoBehaviour
         }
 
         bool shouldDestroy = false;
-        bool shouldSetDamge = false;
+        bool shouldSetDamage = false;
         if (bi.finishAni == string.Empty)
         {
             shouldDestroy = true;
-            shouldSetDamge = true;
+            shouldSetDamage = true;
         }
         else
         {
@@ -305,11 +305,11 @@ public class Bullet : MonoBehaviour
             }
             else
             {
-                shouldSetDamge = true;
+                shouldSetDamage = true;
             }
         }
 
-        if (shouldSetDamge)
+        if (shouldSetDamage)
         {
             if (bi.target != null)
             {
@@ -328,7 +328,7 @@ public class Bullet : MonoBehaviour
 
                     BulletInfo finishBi = bi.finishEffect.GetBulletInfo();
 
-                    finishBi.parentTranform = bi.target.transform;
+                    finishBi.parentTransform = bi.target.transform;
 
                     SingletonMono<BulletManager>.Instance.CreateBullet(finishBi);
                 }

@@ -18,7 +18,7 @@ public class BulletInfo {
 	public float maxFlyDistance = 20;
 	public Vector2 flyDirection = Vector2.zero;
 	public float affectRange = 0;
-	public Transform parentTranform;
+	public Transform parentTransform;
 
 	public float value = 0;
 	public SkillValueType valueType = SkillValueType.Add;

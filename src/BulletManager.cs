@@ -22,8 +22,7 @@ public class BulletManager : SingletonMono<BulletManager>
 
     public void CreateBullet(BulletInfo bi)
     {
-        SkillValueType valueType = bi.valueType;
-        if (valueType == SkillValueType.Dmg && bi.value > 0f)
+        if (bi.valueType == SkillValueType.Dmg && bi.value > 0f)
         {
             //마스터가 공격력 비례 방어력 비례 hp 비례 색일경우 마스터에게
             if (bi.factorValueType == FactorValueType.Attack)
@@ -65,9 +64,9 @@ public class BulletManager : SingletonMono<BulletManager>
     void StartBullet(BulletInfo bi)
     {
         GameObject go = Util.CreateGameObject(bi.gpt, bi.skillType.ToString());
-        if (bi.parentTranform != null)
+        if (bi.parentTransform != null)
         {
-            go.transform.parent = bi.parentTranform;
+            go.transform.parent = bi.parentTransform;
         }
         else
         {

@@ -4,7 +4,7 @@ public class CharInventoryItem : MonoBehaviour
 {
     public GameObject back = null; // back; item selected background
     public UISprite itemSprite = null; // itemSprite
-    public GameObject itemLevel = null; // item level glosynel background
+    public GameObject itemLevel = null; // item level background
     public UILabel level = null; // item level label
     public GameObject select = null; // item selected gray background
     public GameObject suitable = null; // item suitable item gray image
@@ -54,7 +54,7 @@ public class CharInventoryItem : MonoBehaviour
         if (itemInfo.itemID == ItemID.None)
         {
             itemSprite.gameObject.SetActive(false);
-            itemLevel.gameObject.SetActive(false);
+            itemLevel.SetActive(false);
 
             SetSelect(false);
         }
@@ -62,7 +62,7 @@ public class CharInventoryItem : MonoBehaviour
         else
         {
             itemSprite.gameObject.SetActive(true);
-            itemLevel.gameObject.SetActive(true);
+            itemLevel.SetActive(true);
 
             itemSprite.spriteName = itemInfo.sprite;
             level.text = itemInfo.level.ToString();

@@ -117,8 +117,8 @@ public class CharacterButton : MonoBehaviour
 
             UIManager.Instance.UpdateStatUpgradeButton(this);
 
-            GameMenu ucm = UIManager.Instance.GetCurGameMenu();
-            if (ucm != GameMenu.Skill && ucm != GameMenu.Stat)
+            GameMenu curMenu = UIManager.Instance.GetCurGameMenu();
+            if (curMenu != GameMenu.Skill && curMenu != GameMenu.Stat)
                 UIManager.Instance.ShowMenu(GameMenu.Stat);
         }
         else
@@ -154,7 +154,7 @@ public class CharacterButton : MonoBehaviour
     public void SetInfo()
     {
         SlotData data = DataManager.Instance.GetCharacterSlotData(index, true);
-        if (data.allocatedUnitID != 0)
+        if (data.allocatedUnitID != UnitID.NONE)
         {
             name.text = GetCharacterData().unitName;
             portrait.spriteName = GetCharacterData().unitPortrait;

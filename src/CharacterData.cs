@@ -187,7 +187,7 @@ public class CharacterData
         return GetBattlePower().ToString("n0");
     }
 
-    public string GetBounsBattlePowerString()
+    public string GetBonusBattlePowerString()
     {
         return bonusAttackPower.ToString("n0");
     }

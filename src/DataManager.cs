@@ -577,7 +577,7 @@ public class DataManager : Singleton<DataManager>
         return opponentUserData == null ? null : opponentUserData.GetCharacterData(unitID);
     }
 
-    public int GetToSpawnOppenentCount()
+    public int GetToSpawnOpponentCount()
     {
         return opponentUserData == null ? 0 : opponentUserData.GetSlotUnitCount();
     }

@@ -10,7 +10,7 @@ public class GameOverPopup : MonoBehaviour
     public UISprite frame;
 
     private int restartCount = 0;
-    private bool enabeCounting = false;
+    private bool enableCounting = false;
     private float sumTimeForCount = 0;
     private bool executedAuto = false;
 
@@ -40,7 +40,7 @@ public class GameOverPopup : MonoBehaviour
 
     private void Update()
     {
-        if (canAutoRestart == true && enabeCounting == true)
+        if (canAutoRestart == true && enableCounting == true)
         {
             if (sumTimeForCount < 10)
             {
@@ -70,7 +70,7 @@ public class GameOverPopup : MonoBehaviour
         if (DataManager.Instance.IsAutoRestart() == true ||
             DataManager.Instance.IsAutoRevive() == true)
         {
-            return enabeCounting;
+            return enableCounting;
         }
         else
         {
@@ -82,13 +82,13 @@ public class GameOverPopup : MonoBehaviour
     {
         if (focus == true)
         {
-            enabeCounting = true;
+            enableCounting = true;
             UIManager.Instance.SetUICameraEventMask (LayerType.Popup);
             Util.SetLayer (transform, LayerType.Popup);
         }
         else
         {
-            enabeCounting = false;
+            enableCounting = false;
             Util.SetLayer (transform, LayerType.UI);
         }
     }
@@ -110,7 +110,7 @@ public class GameOverPopup : MonoBehaviour
         needJewel.text = DataManager.GetNeedToReviveJewel().ToString();
         count.text = DataManager.GetRestartCount().ToString();
         restartCount = DataManager.GetRestartCount();
-        enabeCounting = true;
+        enableCounting = true;
 
         stage.text = string.Format(Locale.Text(DictStringType.Restart), DataManager.Instance.userData.GetRestartStage());
 
@@ -140,7 +140,7 @@ public class GameOverPopup : MonoBehaviour
         GameObject popup = GameObject.Find("/UI Root/Popup/PopupGameOver/Popup");
         UIManager.Instance.PopupAnimation(popup, PopupAnimationType.Close, 0f);
         
-        enabeCounting = false;
+        enableCounting = false;
         sumTimeForCount = 0;
 
         PurchasePopup2.closePopupEvent -= OnClosePopupEvent;
@@ -222,7 +222,7 @@ public class GameOverPopup : MonoBehaviour
     {
     }
 
-    private System.Collections.IEnumerator coUpdateAutoButton()
+    private IEnumerator coUpdateAutoButton()
     {
         yield return null;
 

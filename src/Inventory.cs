@@ -308,16 +308,14 @@ public class Inventory : SingletonMono<Inventory> {
 		ItemInfo item = Singleton<ItemData>.Instance.GetItem(itemID);
 		InventoryItemSlot sameItemSlot = GetItemSlot(item);
 		if (sameItemSlot == null) {
-			InventoryItemSlot emptyItemSlot = GetEmptyItemSlot(excludeSlots);
-			return emptyItemSlot;
+			return GetEmptyItemSlot(excludeSlots);
 		}
 		else {
 			if (sameItemSlot.GetItem().CanIncreaseItem(amount)) {
 				return sameItemSlot;
 			}
 			else {
-				InventoryItemSlot emptyItemSlot = GetEmptyItemSlot(excludeSlots);
-				return emptyItemSlot;
+				return GetEmptyItemSlot(excludeSlots);
 			}
 		}
 	}
@@ -372,7 +370,7 @@ public class Inventory : SingletonMono<Inventory> {
 		SetUnselectSlots();
 		SetButtonsDisable();
 		SetSuitableItems();
-		SingletonMono<ItemTooltip>.Instance.DisapearTooltip();
+		SingletonMono<ItemTooltip>.Instance.DisappearTooltip();
 		if (SingletonMono<PopupCharacter>.Instance.IsOpen()) {
 			SingletonMono<PopupCharacter>.Instance.GetCurrentInventoryCharacter().SetUnselectItems();
 			SingletonMono<PopupCharacter>.Instance.GetCurrentInventoryCharacter().SetSuitableItems();
@@ -457,7 +455,7 @@ public class Inventory : SingletonMono<Inventory> {
 		else {
 			SingletonMono<PopupCharacter>.Instance.GetCurrentInventoryCharacter().SetEmpty((CharInventoryItem)updateMenuCaller);
 		}
-		SingletonMono<ItemTooltip>.Instance.DisapearTooltip();
+		SingletonMono<ItemTooltip>.Instance.DisappearTooltip();
 
 		ConfirmPopup.confirmPopupEvent += OnConfirmExtractCompleteEvent;
 		SingletonMono<UIManager>.Instance.ShowConfirmPopup(ConfirmPopupType.MagicExtractComplete);

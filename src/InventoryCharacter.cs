@@ -44,14 +44,14 @@ public class InventoryCharacter : MonoBehaviour {
 		float critical = DataManager.GetStatValueFloat(StatType.Critical, characterData);
 		float cooltime = DataManager.GetStatValueFloat(StatType.Cooltime, characterData);
 		float resist = 0.0f;
-		int baseAtk = characterData.bonusAttackPower;
+		int bonusAtk = characterData.bonusAttackPower;
 		if (characterData.unitType == UnitType.Tanker) {
 			infoTitle.text = "Atk\r\nHP\r\n\r\nDEF\r\nHaste\r\nEvade\r\nCri\r\nRegen\r\nCool\r\nResist";
-			infoValue.text = string.Format("{0}\r\n{1}\r\n(+{9})\r\n{2}\r\n{3:F1}s\r\n{4:F1}%\r\n{5:F1}%\r\n{6}\r\n-{7:F1}%\r\n{8:F1}%", attack, vit, def, haste, evade, critical, regen, cooltime, resist, baseAtk);
+			infoValue.text = string.Format("{0}\r\n{1}\r\n(+{9})\r\n{2}\r\n{3:F1}s\r\n{4:F1}%\r\n{5:F1}%\r\n{6}\r\n-{7:F1}%\r\n{8:F1}%", attack, vit, def, haste, evade, critical, regen, cooltime, resist, bonusAtk);
 		}
 		else {
 			infoTitle.text = "Atk\r\n\r\nHP\r\nDEF\r\nHaste\r\nEvade\r\nCri\r\nRegen\r\nCool\r\nResist";
-			infoValue.text = string.Format("{0}\r\n(+{9})\r\n{1}\r\n{2}\r\n{3:F1}s\r\n{4:F1}%\r\n{5:F1}%\r\n{6}\r\n-{7:F1}%\r\n{8:F1}%", attack, vit, def, haste, evade, critical, regen, cooltime, resist, baseAtk);
+			infoValue.text = string.Format("{0}\r\n(+{9})\r\n{1}\r\n{2}\r\n{3:F1}s\r\n{4:F1}%\r\n{5:F1}%\r\n{6}\r\n-{7:F1}%\r\n{8:F1}%", attack, vit, def, haste, evade, critical, regen, cooltime, resist, bonusAtk);
 
 		}
 	}
@@ -75,9 +75,9 @@ public class InventoryCharacter : MonoBehaviour {
 	}
 
 	public void SetEmpty(CharInventoryItem item) {
-		ItemInfo oldItem = new ItemInfo();
-		characterData.SetItem(oldItem, item.GetItem().equipmentType);
-		item.SetItem(oldItem);
+		ItemInfo emptyItem = new ItemInfo();
+		characterData.SetItem(emptyItem, item.GetItem().equipmentType);
+		item.SetItem(emptyItem);
 		Inventory.Instance.SetSuitableItems();
 		UpdateStatInfo();
 	}

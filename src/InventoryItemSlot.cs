@@ -22,7 +22,7 @@ public class InventoryItemSlot : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		scroll = slotBox.AddComponent<UIDragScrollView>();
-		scroll.scrollView = GameObject.Find("/UI Root/InventoryView").gameObject.GetComponent<UIScrollView>();
+		scroll.scrollView = GameObject.Find("/UI Root/InventoryView").GetComponent<UIScrollView>();
 		
 	}
 	
@@ -34,7 +34,7 @@ public class InventoryItemSlot : MonoBehaviour {
 	public void SetItem( ItemInfo item ){
 		itemInfo = item;
 		
-		if( item.itemID == 0 ){
+		if( item.itemID == ItemID.None ){
 			SetEmpty( true );
 
 			return;
@@ -88,7 +88,7 @@ public class InventoryItemSlot : MonoBehaviour {
 				PopupCharacter.Instance.GetCurrentInventoryCharacter().SetSuitableItems();
 			}
 			
-			ItemTooltip.Instance.DisapearTooltip();
+			ItemTooltip.Instance.DisappearTooltip();
 			
 			itemCount.SetActive( false );
 			slotBox.SetActive( false );

@@ -33,9 +33,7 @@ public class ItemInfo
     //copy
     public ItemInfo Clone()
     {
-        ItemInfo newInfo = new ItemInfo(); 
-        newInfo = (ItemInfo)this.MemberwiseClone(); 
-        return newInfo; 
+        return (ItemInfo)this.MemberwiseClone();
     }
 
     public void SetCount(int count)
@@ -90,23 +88,23 @@ public class ItemInfo
 
     public float GetBaseUpgradeSuccessPercentage()
     {
-        float diceNumber = 1f - ((this.level+1) * 0.1f);
+        float successRate = 1f - ((this.level+1) * 0.1f);
 
         switch(this.itemQuality) 
         {
             case ItemQuality.Normal:
                 break;
             case ItemQuality.Rare:
-                diceNumber *= 0.8f;
+                successRate *= 0.8f;
                 break;
             case ItemQuality.Epic:
-                diceNumber *= 0.5f;
+                successRate *= 0.5f;
                 break;
             case ItemQuality.Legend:
-                diceNumber *= 0.2f;
+                successRate *= 0.2f;
                 break;
         }
-        return diceNumber * 100f;
+        return successRate * 100f;
     }
 
     public int GetNeedEssenceCount()

@@ -34,14 +34,13 @@ public class ItemTooltip : SingletonMono<ItemTooltip> {
 	}
 	
 	int GetContentHeight(){
-		int height = ( Util.GetLineCount( content.text )+1 ) * content.height;
-		return height;
+		return ( Util.GetLineCount( content.text )+1 ) * content.height;
 	}
 	
 	public void ShowTooltip( Vector3 pos, ItemInfo itemInfo, object caller, float offsetFactor=1.0f ){
 		this.caller = caller;
-		if( itemInfo.itemID == 0 ){
-			DisapearTooltip();
+		if( itemInfo.itemID == ItemID.None ){
+			DisappearTooltip();
 			return;
 		}
 		
@@ -67,7 +66,7 @@ public class ItemTooltip : SingletonMono<ItemTooltip> {
 		frame.width = GetTextWidth();
 	}
 	
-	public void DisapearTooltip(){
+	public void DisappearTooltip(){
 		tooltip.SetActive( false );
 	}
 	

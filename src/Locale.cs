@@ -292,14 +292,14 @@ public class Locale
 	public static string Text(string s)
 	{
 		if(DataManager.language == SystemLanguage.Korean || DataManager.language == SystemLanguage.Japanese){
-			string[] temp;
-			dict.TryGetValue(s, out temp);
-			if (temp == null) {
+			string[] texts;
+			dict.TryGetValue(s, out texts);
+			if (texts == null) {
 				Debug.Log("null:"+s);
 				return s;
 			}
-			if(DataManager.language == SystemLanguage.Korean) return temp[0];
-			else if(DataManager.language == SystemLanguage.Japanese) return temp[1];
+			if(DataManager.language == SystemLanguage.Korean) return texts[0];
+			else if(DataManager.language == SystemLanguage.Japanese) return texts[1];
 			else return s;
 		} 
 		else return s;
@@ -370,7 +370,7 @@ public class SKillDetailInfo {
 	public float value;
 	public string coolTime;
 	public float sumCoolTime;
-	public int neeedAmount;
+	public int needAmount;
 
 	public SKillDetailInfo(){
 	}

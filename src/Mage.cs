@@ -117,7 +117,7 @@ public class Mage : Unit {
                 if (skill.skillType == SkillType.Virtical17 || skill.skillType == SkillType.LightningBolt) {
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
-                    bulletInfo.parentTranform = target.transform;
+                    bulletInfo.parentTransform = target.transform;
                     bulletInfo.target = target;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     bulletInfo.inRangeTargetValue = 0.3f;
@@ -129,7 +129,7 @@ public class Mage : Unit {
                         if (list[i].IsDie()) continue;
                         BulletInfo bulletInfo = skill.GetBulletInfo();
                         bulletInfo.attacker = this;
-                        bulletInfo.parentTranform = list[i].transform;
+                        bulletInfo.parentTransform = list[i].transform;
                         bulletInfo.target = list[i];
                         bulletInfo.value = GetSkillValue(skill.skillType);
                         BulletManager.Instance.CreateBullet(bulletInfo);
@@ -141,7 +141,7 @@ public class Mage : Unit {
                         this.SetCurTarget(healTarget);
                         BulletInfo bulletInfo = skill.GetBulletInfo();
                         bulletInfo.attacker = this;
-                        bulletInfo.parentTranform = healTarget.transform;
+                        bulletInfo.parentTransform = healTarget.transform;
                         bulletInfo.target = healTarget;
                         bulletInfo.value = GetSkillValue(skill.skillType);
                         bulletInfo.finishTime = bulletInfo.value;
@@ -150,14 +150,14 @@ public class Mage : Unit {
                 } else if (skill.skillType == SkillType.BlackHole) {
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
-                    bulletInfo.parentTranform = target.transform;
+                    bulletInfo.parentTransform = target.transform;
                     bulletInfo.target = target;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     BulletManager.Instance.CreateBullet(bulletInfo);
                 } else if (skill.skillType == SkillType.DeathExplosion) {
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
-                    bulletInfo.parentTranform = target.transform;
+                    bulletInfo.parentTransform = target.transform;
                     bulletInfo.target = target;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     bulletInfo.inRangeTargetValue = bulletInfo.value * 0.3f;
@@ -165,7 +165,7 @@ public class Mage : Unit {
                 } else if (skill.skillType == SkillType.Blind) {
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
-                    bulletInfo.parentTranform = target.transform;
+                    bulletInfo.parentTransform = target.transform;
                     bulletInfo.target = target;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     bulletInfo.finishTime = bulletInfo.value;

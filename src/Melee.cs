@@ -115,7 +115,7 @@ public class Melee : Unit
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
                     bulletInfo.target = GetCurTarget();
-                    bulletInfo.parentTranform = this.transform;
+                    bulletInfo.parentTransform = this.transform;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     BulletManager.Instance.CreateBullet(bulletInfo);
                     SoundManager.instance.playSound("flame-big");
@@ -125,7 +125,7 @@ public class Melee : Unit
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
                     bulletInfo.target = GetCurTarget();
-                    bulletInfo.parentTranform = GetCurTarget().transform;
+                    bulletInfo.parentTransform = GetCurTarget().transform;
                     GetCurTarget().OnBeHit(this, Mathf.CeilToInt(GetSkillValue(skill.skillType) * GetAttack(true)));
                     BulletManager.Instance.CreateBullet(bulletInfo);
                     SoundManager.instance.playSound("explosion");
@@ -139,7 +139,7 @@ public class Melee : Unit
                         BulletInfo bulletInfo = skill.GetBulletInfo();
                         bulletInfo.attacker = this;
                         bulletInfo.target = list[i];
-                        bulletInfo.parentTranform = list[i].transform;
+                        bulletInfo.parentTransform = list[i].transform;
                         bulletInfo.value = GetSkillValue(skill.skillType);
                         BulletManager.Instance.CreateBullet(bulletInfo);
                         SoundManager.instance.playSound("explosion");
@@ -150,7 +150,7 @@ public class Melee : Unit
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
                     bulletInfo.target = GetCurTarget();
-                    bulletInfo.parentTranform = this.transform;
+                    bulletInfo.parentTransform = this.transform;
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     List<Unit> list = UnitManager.Instance.GetEnemyList(this.unitAttribute);
                     for (int i = 0; i < list.Count; ++i)

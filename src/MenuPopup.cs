@@ -142,9 +142,9 @@ public class MenuPopup : MonoBehaviour {
 	
 	public void OnClickSound(){
 		if( Singleton<DataManager>.Instance.soundOn ){
-			SoundManager.instance.PauseSound2();
+			SoundManager.instance.PauseEffectSound();
 		}else{
-			SoundManager.instance.ResumeSound2();
+			SoundManager.instance.ResumeEffectSound();
 		}
 		
 		Singleton<DataManager>.Instance.soundOn = !Singleton<DataManager>.Instance.soundOn;

@@ -41,7 +41,7 @@ public class PopupCharacter : SingletonMono<PopupCharacter> {
 		if( IsOpen() ){
 			return;
 		}
-		ItemTooltip.Instance.DisapearTooltip();
+		ItemTooltip.Instance.DisappearTooltip();
 		
 		inventoryCharacterList.Clear();
 		
@@ -124,7 +124,6 @@ public class PopupCharacter : SingletonMono<PopupCharacter> {
 		}
 		
 		for( int i=0; i<inventoryCharacterList.Count; i++ ){
-			InventoryCharacter cd = inventoryCharacterList[i];
 			if( i == selectedIndex ){
 				if( i > 0 ){
 					btnPrev.gameObject.SetActive( true );
@@ -174,7 +173,7 @@ public class PopupCharacter : SingletonMono<PopupCharacter> {
 	public void Close(){
 		Inventory.Instance.ResetButtons();
 		UnitManager.Instance.UpdateUnitsData();
-		ItemTooltip.Instance.DisapearTooltip();
+		ItemTooltip.Instance.DisappearTooltip();
 		Inventory.Instance.SetSuitableItems();
 		GameManager.Instance.SetPausePlayBattle( false );
 		selectedIndex = -1;

@@ -9,7 +9,7 @@ public class PopupSystem : MonoBehaviour {
 	public	UILabel		content;
 	public	UILabel		buttonTitle;
 	
-	UnityEngine.LayerMask	prevMask;
+	LayerMask	prevMask;
 	
 	SystemPopupType	pt;
 	

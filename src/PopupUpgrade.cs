@@ -66,9 +66,9 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
     // Update is called once per frame
     void Update()
     {
-        addButton.gameObject.layer = 8;
-        subButton.gameObject.layer = 8;
-        closeButton.gameObject.layer = 8;
+        addButton.gameObject.layer = (int)LayerType.Popup;
+        subButton.gameObject.layer = (int)LayerType.Popup;
+        closeButton.gameObject.layer = (int)LayerType.Popup;
     }
 
     public void Open(ItemInfo itemInfo)
@@ -271,7 +271,7 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
             needToBuyMaterialAmount = Mathf.Clamp(needMaterialAmount - haveMaterialAmount, 0, 9999);
             needToBuyStoneAmount = Mathf.Clamp(stoneAmount - haveStoneAmount, 0, 9999);
 
-            var isFull = false;
+            var hasRoom = false;
 
             List<InventoryItemSlot> dummySlots = new List<InventoryItemSlot>();
             
@@ -288,12 +288,12 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
 
                     if(slot != null)
                     {
-                        isFull = true;
+                        hasRoom = true;
                     }
                 }
             }
 
-            if(isFull)
+            if(hasRoom)
             {
                 jewelAmountForBuy =  needToBuyEssenceAmount * 50;
                 jewelAmountForBuy += needToBuyMaterialAmount * 50;

@@ -67,7 +67,7 @@ public class PvPItemButton : MonoBehaviour
     IEnumerator coWaitForBattle()
     {
         var sumTime = 0f;
-        var s = Locale.Text("Searching");
+        var searchingText = Locale.Text("Searching");
         var count = 0;
         while(SingletonMono<UnitManager>.Instance.CanPvPNow() == false)
         {
@@ -83,15 +83,15 @@ public class PvPItemButton : MonoBehaviour
 
             if (count % 3 == 0)
             {
-                buttonLabel.text = s;
+                buttonLabel.text = searchingText;
             }
             else if (count % 3 == 1)
             {
-                buttonLabel.text = s + ".";
+                buttonLabel.text = searchingText + ".";
             }
             else
             {
-                buttonLabel.text = s + "..";
+                buttonLabel.text = searchingText + "..";
             }
 
             yield return null;

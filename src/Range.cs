@@ -39,7 +39,7 @@ public class Range : Unit
                 {
                     BulletInfo bulletInfo = skill.GetBulletInfo();
                     bulletInfo.attacker = this;
-                    bulletInfo.parentTranform = GetCurTarget().transform;
+                    bulletInfo.parentTransform = GetCurTarget().transform;
                     bulletInfo.target = GetCurTarget();
                     bulletInfo.value = GetSkillValue(skill.skillType);
                     bulletInfo.inRangeTargetValue = 0.3f;
@@ -48,18 +48,18 @@ public class Range : Unit
                 }
                 else if(skill.skillType == SkillType.FireExplosion)
                 {
-                    BulletInfo roloadBulletInfo = new BulletInfo();
-                    roloadBulletInfo.gpt = GamePrefabType.Trail1;
-                    roloadBulletInfo.canRotate = false;
-                    roloadBulletInfo.speed = 3.5f;
-                    roloadBulletInfo.bt = BulletType.FlyToGoal;
-                    roloadBulletInfo.initPos = GetCurPos();
-                    roloadBulletInfo.maxFlyDistance = 5.0f;
-                    roloadBulletInfo.flyDirection = (GetCurTarget().GetCurPos() - GetCurPos()).normalized;
-                    roloadBulletInfo.attacker = this;
-                    roloadBulletInfo.target = GetCurTarget();
-                    roloadBulletInfo.value = -1;
-                    BulletManager.Instance.CreateBullet(roloadBulletInfo);
+                    BulletInfo trailBulletInfo = new BulletInfo();
+                    trailBulletInfo.gpt = GamePrefabType.Trail1;
+                    trailBulletInfo.canRotate = false;
+                    trailBulletInfo.speed = 3.5f;
+                    trailBulletInfo.bt = BulletType.FlyToGoal;
+                    trailBulletInfo.initPos = GetCurPos();
+                    trailBulletInfo.maxFlyDistance = 5.0f;
+                    trailBulletInfo.flyDirection = (GetCurTarget().GetCurPos() - GetCurPos()).normalized;
+                    trailBulletInfo.attacker = this;
+                    trailBulletInfo.target = GetCurTarget();
+                    trailBulletInfo.value = -1;
+                    BulletManager.Instance.CreateBullet(trailBulletInfo);
 
                     BulletInfo bulletInfo = GetBulletInfo();
                     bulletInfo.ani = "MissileFireN";
@@ -79,7 +79,7 @@ public class Range : Unit
                         if (list[i].IsDie()) continue;
                         BulletInfo bulletInfo = skill.GetBulletInfo();
                         bulletInfo.attacker = this;
-                        bulletInfo.parentTranform = list[i].transform;
+                        bulletInfo.parentTransform = list[i].transform;
                         bulletInfo.target = list[i];
                         bulletInfo.value = GetSkillValue(skill.skillType);
                         BulletManager.Instance.CreateBullet(bulletInfo);
@@ -104,18 +104,18 @@ public class Range : Unit
                         bulletInfo.value = GetSkillValue(skill.skillType);
                         BulletManager.Instance.CreateBullet(bulletInfo);
 
-                        BulletInfo roloadBulletInfo = new BulletInfo();
-                        roloadBulletInfo.gpt = GamePrefabType.Trail1;
-                        roloadBulletInfo.canRotate = false;
-                        roloadBulletInfo.speed = 3.5f;
-                        roloadBulletInfo.bt = BulletType.FlyToGoal;
-                        roloadBulletInfo.initPos = GetCurPos();
-                        roloadBulletInfo.maxFlyDistance = 5.0f;
-                        roloadBulletInfo.flyDirection = (list[i].GetCurPos() - GetCurPos()).normalized;
-                        roloadBulletInfo.attacker = this;
-                        roloadBulletInfo.target = list[i];
-                        roloadBulletInfo.value = -1;
-                        BulletManager.Instance.CreateBullet(roloadBulletInfo);
+                        BulletInfo trailBulletInfo = new BulletInfo();
+                        trailBulletInfo.gpt = GamePrefabType.Trail1;
+                        trailBulletInfo.canRotate = false;
+                        trailBulletInfo.speed = 3.5f;
+                        trailBulletInfo.bt = BulletType.FlyToGoal;
+                        trailBulletInfo.initPos = GetCurPos();
+                        trailBulletInfo.maxFlyDistance = 5.0f;
+                        trailBulletInfo.flyDirection = (list[i].GetCurPos() - GetCurPos()).normalized;
+                        trailBulletInfo.attacker = this;
+                        trailBulletInfo.target = list[i];
+                        trailBulletInfo.value = -1;
+                        BulletManager.Instance.CreateBullet(trailBulletInfo);
                         ++enemyCount;
                     }
                     SoundManager.instance.playSound("bow");

@@ -35,7 +35,7 @@ public class Skill {
     public string readyTime;
     public string attackMotion = "SE1";
 
-    public void UseKill(Unit unit, Skill skill, bool isAlly = true) {
+    public void UseSkill(Unit unit, Skill skill, bool isAlly = true) {
         if (SingletonMono<GameManager>.Instance.isPvPMode) {
             Singleton<DataManager>.Instance.UseSkill(unit, skill, isAlly);
         }

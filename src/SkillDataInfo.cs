@@ -149,140 +149,140 @@ public class SkillDataInfo
 			detailInfo.title = Locale.Text ("Sword Strike") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.LightningExplosion:
 			detailInfo.icon = "Ball Lightning 01";
 			detailInfo.title = Locale.Text ("Lightning") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.HitEffect4Flash:
 			detailInfo.icon = "0046_breakweapon_64";
 			detailInfo.title = Locale.Text ("Smash") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.GroundImpact:
 			detailInfo.icon = "Seismic Slam 01";
 			detailInfo.title = Locale.Text ("Ground Impact") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.Flare26:
 			detailInfo.icon = "0075_human_howl_64";
 			detailInfo.title = Locale.Text ("Provocation") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Defence") + ": " + Locale.Text ("Defence") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.LightningBolt:
 			detailInfo.icon = "0070_lightning_64";
 			detailInfo.title = Locale.Text ("Lightning") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.HeailngRitual:
 			detailInfo.icon = "0044_holyhand_64";
 			detailInfo.title = Locale.Text ("Team Heal") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Heal") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.Virtical17:
 			detailInfo.icon = "0001_starfall_64";
 			detailInfo.title = Locale.Text ("Starfall") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.BigFireBall:
 			detailInfo.icon = "Meteor 01";
 			detailInfo.title = Locale.Text ("Fireball") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.BlackHole:
 			detailInfo.icon = "Eclipse";
 			detailInfo.title = Locale.Text ("Blackhole") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.LightningFlash:
 			detailInfo.icon = "Ball Lightning 01";
 			detailInfo.title = Locale.Text ("Lightning Ball") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.DeathExplosion:
 			detailInfo.icon = "Raise Undead";
 			detailInfo.title = Locale.Text ("Corpse Explosion") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.Blind:
 			detailInfo.icon = "Force Push 02";
 			detailInfo.title = Locale.Text ("Blind") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 5f + 1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Debuff") + ": " + Locale.Text ("Duration") + " +" + Mathf.CeilToInt (detailInfo.value) + " " + Locale.Text ("Sec");
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.ArcaneFlash:
 			detailInfo.icon = "Ice Barrier";
 			detailInfo.title = Locale.Text ("Magical Arrow") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Spell Power") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 1);
+			detailInfo.needAmount = GetAmount (level, 1);
 			break;
 		case SkillType.HolyDefenseBase:
 			detailInfo.icon = "Coin_03";
 			detailInfo.title = Locale.Text ("Holy Defense") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Team Damage Decrease") + " +" + Util.ToString (detailInfo.value) + "%";
-			detailInfo.neeedAmount = GetAmount (level, 2);
+			detailInfo.needAmount = GetAmount (level, 2);
 			break;
 		case SkillType.ShieldSphere:
 			detailInfo.icon = "Divine Aura 02";
 			detailInfo.title = Locale.Text ("Divine Shield") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 5f + 0.2f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Divine") + ": " + Locale.Text ("Duration") + " +" + Util.ToString (detailInfo.value) + " " + Locale.Text ("Sec");
-			detailInfo.neeedAmount = GetAmount(level, 1);
+			detailInfo.needAmount = GetAmount(level, 1);
 			break;
 		case SkillType.Multishot:
 			detailInfo.icon = "Multishot";
 			detailInfo.title = Locale.Text ("Multishot") + " lv" + GetLevel ().ToString();
 			detailInfo.value =1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount(level, 2);
+			detailInfo.needAmount = GetAmount(level, 2);
 			break;
 		case SkillType.FireRain:
 			detailInfo.icon = "Burning Arrow";
 			detailInfo.title = Locale.Text ("Burning Arrow") + " lv" + GetLevel ().ToString();
 			detailInfo.value =1f + 0.1f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount(level, 2);
+			detailInfo.needAmount = GetAmount(level, 2);
 			break;
 		case SkillType.FireExplosion:
 			detailInfo.icon = "Windshot";
 			detailInfo.title = Locale.Text ("Explosion Arrow") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Damage") + ": " + Locale.Text ("Attack") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount(level, 1);
+			detailInfo.needAmount = GetAmount(level, 1);
 			break;
 		case SkillType.VisionBuff:
 			detailInfo.icon = "Dispel";
 			detailInfo.title = Locale.Text ("Critical Buff") + " lv" + GetLevel ().ToString();
 			detailInfo.value = 1f + 0.3f * GetLevel ();
 			detailInfo.valueText = Locale.Text ("Buff") + ": " + Locale.Text ("Team Critical") + " +" + Mathf.CeilToInt (detailInfo.value * 100f) + "%";
-			detailInfo.neeedAmount = GetAmount(level, 1);
+			detailInfo.needAmount = GetAmount(level, 1);
 			break;
 		}
 

@@ -47,7 +47,7 @@ public class SkillItemButton : MonoBehaviour
             this.buttonLabel.text = Locale.Text("Upgrade");
         }
 
-        this.amount.text = skillData.detailInfo.neeedAmount.ToString();
+        this.amount.text = skillData.detailInfo.needAmount.ToString();
     }
 
     public int GetNeedAmount()

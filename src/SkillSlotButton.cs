@@ -78,7 +78,7 @@ public class SkillSlotButton : MonoBehaviour {
 
     void DestroyThis()
     {
-        UnityEngine.Object.DestroyObject(gameObject);
+        DestroyObject(gameObject);
         SingletonMono<UIManager>.Instance.UpdateReservedCastingSkill();
     }
 

@@ -248,7 +248,7 @@ public class SoundManager : MonoBehaviour
             }
         }
     }
-    public void PauseSound2()
+    public void PauseEffectSound()
     {
         foreach(KeyValuePair<string, List<AudioSource>> pair in m_AudioSourceDict)
         {
@@ -281,7 +281,7 @@ public class SoundManager : MonoBehaviour
         m_PauseList.Clear();
         m_PauseTimeList.Clear();
     }
-    public void ResumeSound2()
+    public void ResumeEffectSound()
     {
         for (int i = 0; i < m_PauseTimeList.Count; i++)
         {

@@ -73,8 +73,6 @@ public class SpinGame : SingletonMono<SpinGame> {
 			float val = spinCurve.Evaluate(progress);
 			float angle = 360 * val / duration * 40;
 
-			float lastAngle = angle % 360;
-
 			if(angle > 180) {
 				angle = angle - 360;
 			}

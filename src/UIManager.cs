@@ -773,7 +773,7 @@ public class UIManager : SingletonMono<UIManager>
         inventoryMenu.SetActive(false);
         pvpInfo.SetActive(false);
         sender.GetComponent<UIButton>().defaultColor = new Color(154 / 255.0f, 154 / 255.0f, 154 / 255.0f);
-        SingletonMono<ItemTooltip>.Instance.DisapearTooltip();
+        SingletonMono<ItemTooltip>.Instance.DisappearTooltip();
  
         bool isInvenOpen = false;
         for (int i = 0; i < mainMenuButtons.Count; ++i)

@@ -443,7 +443,7 @@ public class Unit : MonoBehaviour
     public void UseSkill(Skill skill)
     {
         currentUseSkill = skill;
-        skill.UseKill(this, skill, unitTeam == UnitTeam.Ally);
+        skill.UseSkill(this, skill, unitTeam == UnitTeam.Ally);
     }
 
     public float GetSkillValue(SkillType skillType)

@@ -61,7 +61,7 @@ public class UnitItem : MonoBehaviour {
 		// 할당된 유닛이 없으면 바로 셋해준다
 		// (needToRestart가 false일때는 내부적으로 게임을 재시작 하지 않는다)
 		// 결과적으로 내부적으로 처리만 해준다
-		if(slotData.allocatedUnitID == (UnitID)0 || check == false || SingletonMono<UnitPopup>.Instance.needToRestart == true) {
+		if(slotData.allocatedUnitID == UnitID.NONE || check == false || SingletonMono<UnitPopup>.Instance.needToRestart == true) {
 			slotData.SetAllocateUnitID(characterData.unitID);
 			UpdateButton();
 
@@ -142,7 +142,7 @@ public class UnitItem : MonoBehaviour {
 			bonusAttackPower.gameObject.SetActive(true);
 			totalAttackPower.gameObject.SetActive(true);
 			bonusAttackPower.text = Locale.Text("Power") + ":" + characterData.GetTotalBattlePowerString();
-			totalAttackPower.text = Locale.Text("Bonus Power") + ":" + characterData.GetBounsBattlePowerString();
+			totalAttackPower.text = Locale.Text("Bonus Power") + ":" + characterData.GetBonusBattlePowerString();
 		} else {
 			bonusAttackPower.gameObject.SetActive(false);
 			totalAttackPower.gameObject.SetActive(false);
@@ -151,13 +151,13 @@ public class UnitItem : MonoBehaviour {
 
 
 	public void UpdateButton() {
-		purchaseButton.gameObject.SetActive(false);
-		setFormationButton.gameObject.SetActive(false);
+		purchaseButton.SetActive(false);
+		setFormationButton.SetActive(false);
 
 		if(characterData.purchased == false) {
-			purchaseButton.gameObject.SetActive(true);
+			purchaseButton.SetActive(true);
 		} else {
-			setFormationButton.gameObject.SetActive(true);
+			setFormationButton.SetActive(true);
 			bool showSetFormationButton = true;
 			for(int i=0; i<Global.MAX_CHARACTER_SLOT; i++) {
 				// 대상 캐릭터가 할당된 slot을 찾는다 
@@ -167,7 +167,7 @@ public class UnitItem : MonoBehaviour {
 					continue;
 				
 				// 없으면 넘어간다
-				if(slotData.allocatedUnitID == (UnitID)0)
+				if(slotData.allocatedUnitID == UnitID.NONE)
 					continue;
 
 				if(slotData.allocatedUnitID == characterData.unitID) {

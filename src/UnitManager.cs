@@ -623,7 +623,7 @@ public class UnitManager : SingletonMono<UnitManager>
 
             if(SingletonMono<GameManager>.Instance.isPvPMode)
             {
-                toSpawnEnemyCount = Singleton<DataManager>.Instance.GetToSpawnOppenentCount();
+                toSpawnEnemyCount = Singleton<DataManager>.Instance.GetToSpawnOpponentCount();
 
                 int maxPVPCount = Singleton<DataManager>.Instance.GetMaxPvPUnitCount(SingletonMono<GameManager>.Instance.pvpType);
 

@@ -86,7 +86,7 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 		// 슬롯이 열려 있으면
 		if(Singleton<DataManager>.Instance.GetCharacterSlotData(index).isOpen) {
 			// 만약 기존의 슬롯이 비어있었다면 언어도단이다. (이벤트는 발생하지 않는다)
-			if(Singleton<DataManager>.Instance.GetCharacterSlotData(emptyIndex).allocatedUnitID != 0) {
+			if(Singleton<DataManager>.Instance.GetCharacterSlotData(emptyIndex).allocatedUnitID != UnitID.NONE) {
 				if(needToRestart == false) {
 					ConfirmPopup.confirmPopupEvent += OnConfirmPopupEvent;
 					SingletonMono<UIManager>.Instance.ShowConfirmPopup(ConfirmPopupType.UnallocateUnit);
@@ -144,7 +144,7 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 			} else {
 				slotItems[i].SetOpen(true);
 
-				if(slotData.allocatedUnitID == (UnitID)0) {
+				if(slotData.allocatedUnitID == UnitID.NONE) {
 					slotItems[i].SetEnable(false);
 				} else {
 					slotItems[i].SetEnable(true);
@@ -169,8 +169,8 @@ public class UnitPopup : SingletonMono<UnitPopup> {
 			return;
 
 		popup.SetActive(true);
-		GameObject name = GameObject.Find("/UI Root/Popup/PopupUnit/Popup");
-		SingletonMono<UIManager>.Instance.PopupAnimation(name, PopupAnimationType.Open, 0.05f);		
+		GameObject popupObj = GameObject.Find("/UI Root/Popup/PopupUnit/Popup");
+		SingletonMono<UIManager>.Instance.PopupAnimation(popupObj, PopupAnimationType.Open, 0.05f);		
 
 		// purchase device backbutton 이벤트를 걸어준다
 		PurchasePopup2.closePopupEvent += OnClosePopupEvent;

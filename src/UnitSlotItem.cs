@@ -37,7 +37,7 @@ public class UnitSlotItem : MonoBehaviour {
 
 	public void SetSelected(bool selected) {
 		isSelected = selected;
-		selectBorder.gameObject.SetActive(isSelected);
+		selectBorder.SetActive(isSelected);
 
 		// 선택된게 있는 경우에만 갱신한다 
 		if(selected) {

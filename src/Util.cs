@@ -15,7 +15,7 @@ public static class Util
         string path = string.IsNullOrEmpty(name) ? prefabType.ToString() : prefabType.ToString() + "/" + name;
         GameObject prefab = Resources.Load(path) as GameObject;
 
-        return (GameObject)GameObject.Instantiate(prefab);
+        return GameObject.Instantiate(prefab);
     }
 
     public static void DestroyChild(GameObject parent, bool destroySelf)
