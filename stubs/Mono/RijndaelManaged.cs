@@ -16,12 +16,12 @@ public class RijndaelManaged
 
     public ICryptoTransform CreateEncryptor(byte[] key, byte[] iv)
     {
-        return new Transform(CreateCipher(true, key, iv));
+        return new CryptoTransform(CreateCipher(true, key, iv));
     }
 
     public ICryptoTransform CreateDecryptor(byte[] key, byte[] iv)
     {
-        return new Transform(CreateCipher(false, key, iv));
+        return new CryptoTransform(CreateCipher(false, key, iv));
     }
 
     public void Clear()
@@ -40,11 +40,11 @@ public class RijndaelManaged
         return cipher;
     }
 
-    class Transform : ICryptoTransform
+    class CryptoTransform : ICryptoTransform
     {
         readonly BufferedBlockCipher cipher;
 
-        public Transform(BufferedBlockCipher cipher)
+        public CryptoTransform(BufferedBlockCipher cipher)
         {
             this.cipher = cipher;
         }

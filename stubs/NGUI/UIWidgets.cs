@@ -39,8 +39,7 @@ public class UIWidget : MonoBehaviour
     // Anchors the widget to the target where it is now.
     public void SetAnchor(Transform t)
     {
-        Vector3 offset = GetTargetPos(t);
-        offset = transform.localPosition - offset;
+        Vector3 offset = transform.localPosition - GetTargetPos(t);
         leftAnchor.SetHorizontal(t, offset.x);
         bottomAnchor.SetVertical(t, offset.y);
     }

@@ -80,16 +80,16 @@ namespace UnityEngine
                     co.stack.Pop();
                     continue;
                 }
-                object y = top.Current;
-                if (y is IEnumerator)
+                object yielded = top.Current;
+                if (yielded is IEnumerator)
                 {
-                    co.stack.Push((IEnumerator)y);
+                    co.stack.Push((IEnumerator)yielded);
                     continue;
                 }
-                co.waitingFor = y;
-                if (y is WaitForSeconds)
+                co.waitingFor = yielded;
+                if (yielded is WaitForSeconds)
                 {
-                    co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
+                    co.resumeAt = Time.time + ((WaitForSeconds)yielded).seconds;
                 }
                 return;
             }

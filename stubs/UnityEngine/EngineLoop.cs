@@ -76,7 +76,7 @@ namespace UnityEngine
             Invokes.Clear();
             Time.Reset();
             Input.Clear();
-            UnityEngine.Advertisements.Advertisement.Clear();
+            Advertisements.Advertisement.Clear();
             quitRequested = false;
         }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public static partial class Input
+    public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();

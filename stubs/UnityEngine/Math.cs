@@ -36,7 +36,7 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
-        internal static string F(float f)
+        internal static string FormatF1(float f)
         {
             return f.ToString("F1", CultureInfo.InvariantCulture);
         }
@@ -84,7 +84,7 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-        public override string ToString() { return "(" + Mathf.F(x) + ", " + Mathf.F(y) + ")"; }
+        public override string ToString() { return "(" + Mathf.FormatF1(x) + ", " + Mathf.FormatF1(y) + ")"; }
     }
 
     public struct Vector3
@@ -136,7 +136,7 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return other is Vector3 && this == (Vector3)other; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-        public override string ToString() { return "(" + Mathf.F(x) + ", " + Mathf.F(y) + ", " + Mathf.F(z) + ")"; }
+        public override string ToString() { return "(" + Mathf.FormatF1(x) + ", " + Mathf.FormatF1(y) + ", " + Mathf.FormatF1(z) + ")"; }
     }
 
     public struct Quaternion
@@ -219,7 +219,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "(" + Mathf.F(x) + ", " + Mathf.F(y) + ", " + Mathf.F(z) + ", " + Mathf.F(w) + ")";
+            return "(" + Mathf.FormatF1(x) + ", " + Mathf.FormatF1(y) + ", " + Mathf.FormatF1(z) + ", " + Mathf.FormatF1(w) + ")";
         }
     }
 

@@ -116,7 +116,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
         tk2dSpriteAnimationClip clip = currentClip;
         int count = clip.frames.Length;
         bool loop = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop;
-        int play = playCount;
+        int startPlayCount = playCount;
         clipTime += Time.deltaTime;
         int frame = (int)((clipTime + EPSILON) * clip.fps);
         if (!loop)
@@ -131,7 +131,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
             if (clip.frames[index].triggerEvent && AnimationEventTriggered != null)
             {
                 AnimationEventTriggered(this, clip, index);
-                if (play != playCount || !playing)
+                if (startPlayCount != playCount || !playing)
                 {
                     return;
                 }
